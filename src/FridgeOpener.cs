@@ -1,0 +1,139 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Drives a hand to a door's IK target, flips the door after a second, then eases the hand back.
+/// </summary>
+public class FridgeOpener : MonoBehaviour
+{
+
+	public bool FridgeOpened;
+	public Transform IKPos;
+	public Transform ClosingIkPos;
+	public TweenRotation FridgeDoorTween;
+	public GameObject ClosingTagObject;
+
+	[Header ("Internal Use")]
+	public ChefController myController;
+	OpenningObject curObjectOpenning;
+	OpenningObjectInfo curObject;
+	Coroutine one;
+	Coroutine two;
+	Coroutine three;
+	Coroutine four;
+
+	// Use this for initialization
+	void Start ()
+	{
+		myController = GetComponent<ChefController> ();
+	}
+
+	public void OpenOrClose (bool left, RaycastHit hit)
+	{
+		// The hit collider must have an OpenningObject on it or above it.
+		curObjectOpenning = hit.collider.GetComponentInParent<OpenningObject> ();
+		curObject = curObjectOpenning.Info;
+		StartCoroutine (FridgeOpening (left));
+	}
+
+	/// <summary>
+	/// Opens or closes the current openable object with the chosen hand.
+	/// Should work for all the other open-able doors also!
+	/// </summary>
+	/// <param name="left">If set to <c>true</c> left.</param>
+	IEnumerator FridgeOpening (bool left)
+	{
+		// Closing reaches for ClosingIkPos, opening for IKPos.
+		if (left) {
+			if (curObject.FridgeOpened) {
+				myController.leftStickTarget = curObject.ClosingIkPos;
+			} else {
+				myController.leftStickTarget = curObject.IKPos;
+			}
+
+			// Stops the previous reach on this hand so two lerps never fight over the same
+			// weights.
+			if (one != null) {
+				myController.StopCoroutine (one);
+				myController.StopCoroutine (two);
+			}
+
+			one = myController.StartCoroutine (myController.leftLerpValue (1f, 1, 0.01f));
+			two = myController.StartCoroutine (myController.LerpLeftRWeight (1, 1, 0.01f));
+			myController.StartCoroutine (myController.LeanForward (true, myController.leftStickTarget, 0));
+
+
+			// The door tweens once the hand has had a second to reach it.
+			yield return new WaitForSeconds (1);
+			if (!curObject.FridgeOpened) {
+				curObjectOpenning.TweenResetToBegining ();
+				curObjectOpenning.TweenPlayForward ();
+				curObject.FridgeOpened = true;
+				if (curObject.ClosingTagObject != null) {
+					// Once open, the closing object is tagged Fridge so the crosshair offers the
+					// button again to close it.
+					curObject.ClosingTagObject.tag = "Fridge";
+				}
+
+			} else {
+				curObjectOpenning.TweenPlayReverse ();
+				curObject.FridgeOpened = false;
+				if (curObject.ClosingTagObject != null) {
+					curObject.ClosingTagObject.tag = "Untagged";
+				}
+
+			}
+			myController.StopCoroutine (one);
+			myController.StopCoroutine (two);
+
+			// Eases the IK weights back to 0 over 2, undoing the reach.
+			one = myController.StartCoroutine (myController.leftLerpValue (0f, 2, 0.01f));
+			two = myController.StartCoroutine (myController.LerpLeftRWeight (0f, 2, 0.01f));
+
+		} else {
+			if (curObject.FridgeOpened) {
+				myController.rightStickTarget = curObject.ClosingIkPos;
+
+			} else {
+				myController.rightStickTarget = curObject.IKPos;
+			}
+
+			if (three != null) {
+				myController.StopCoroutine (three);
+				myController.StopCoroutine (four);
+			}
+
+			three = myController.StartCoroutine (myController.LerpValue (1f, 1, 0.01f));
+			four = myController.StartCoroutine (myController.LerpRightRWeight (1, 1, 0.01f));
+			myController.StartCoroutine (myController.LeanForward (false, myController.rightStickTarget, 0));
+
+
+			yield return new WaitForSeconds (1);
+			if (!curObject.FridgeOpened) {
+				curObjectOpenning.TweenResetToBegining ();
+				curObjectOpenning.TweenPlayForward ();
+				curObject.FridgeOpened = true;
+				if (curObject.ClosingTagObject != null) {
+					curObject.ClosingTagObject.tag = "Fridge";
+				}
+
+			} else { 
+				curObjectOpenning.TweenPlayReverse ();
+				curObject.FridgeOpened = false;
+				if (curObject.ClosingTagObject != null) {
+					curObject.ClosingTagObject.tag = "Untagged";
+				}
+
+			}
+			myController.StopCoroutine (three);
+			myController.StopCoroutine (four);
+
+			three = myController.StartCoroutine (myController.LerpValue (0f, 2, 0.01f));
+			four = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
+		}
+		// Clears both stick targets after a second, even the one the other hand may be using.
+		yield return new WaitForSeconds (1);
+		myController.leftStickTarget = null;
+		myController.rightStickTarget = null;
+	}
+}

@@ -1,0 +1,85 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Moves a hand to its IK point and spreads the held ingredient. A spreadable in the left hand
+/// takes priority over the right.
+/// </summary>
+public class IngredientSpread : MonoBehaviour
+{
+
+    //--------------------------------------------//
+  public Transform LeftIkPos;
+  public Transform RightIkPos;
+  public IngredientToSpread ingToSprd;
+  public ChefController myController;
+
+  //--------------------------------------------//
+  Coroutine one;
+  Coroutine two;
+  Coroutine three;
+  Coroutine four;
+  private bool spreading;
+  // Use this for initialization
+  void Start () {
+    myController = GetComponent<ChefController>();
+	}
+
+  //---------------------------------------------//
+
+  public void SpreadIngredients(){
+    StartCoroutine(SpreadProcessing());
+  }
+
+  IEnumerator SpreadProcessing(){
+    if(myController.leftCurPicked != null && myController.leftCurPicked.GetComponent<IngredientToSpread>()){
+      ingToSprd = myController.leftCurPicked.GetComponent<IngredientToSpread>();
+      myController.leftStickTarget = LeftIkPos;
+      // The lerp runs on the chef, so it is stopped through the chef in EndSpreading.
+      one = myController.StartCoroutine(myController.leftLerpValue(1f, 3, 0.01f));
+      // Set before the wait, so releasing during the lerp still resets the hands.
+      spreading = true;
+      // Dropping and the hand animation start only after the lerp coroutine ends.
+      yield return one;
+      ingToSprd.Spread(true);
+      LeftIkPos.GetComponent<Animator>().enabled = true;
+    }
+    else if(myController.curPicked != null && myController.curPicked.GetComponent<IngredientToSpread>()){
+      ingToSprd = myController.curPicked.GetComponent<IngredientToSpread>();
+      myController.rightStickTarget = RightIkPos;
+      three = myController.StartCoroutine(myController.LerpValue(1f, 3, 0.01f));
+       spreading = true;
+       yield return three;
+      ingToSprd.Spread(true);
+      RightIkPos.GetComponent<Animator>().enabled = true;
+    }
+    else{
+	 WarningText.warning.ShowWarning("Pick Up Any Ingredient First." , 2f);
+    }
+  }
+
+  public void EndSpreading()
+  {
+    // Without an active spread this returns at once, so repeated releases do nothing.
+    if (!spreading)
+      return;
+    if(ingToSprd != null){
+      if(one != null)
+        myController.StopCoroutine(one);
+      if(three != null)
+          myController.StopCoroutine(three);
+      spreading = false;
+      ingToSprd.Spread(false);
+      // Both hands are reset whichever one was spreading.
+      RightIkPos.GetComponent<Animator>().enabled = false;
+      LeftIkPos.GetComponent<Animator>().enabled = false;
+      // Lerps both sides back to 0 and clears both stick targets.
+      myController.StartCoroutine(myController.LerpValue(0f, 3, 0.01f));
+      myController.StartCoroutine(myController.leftLerpValue(0f, 3, 0.01f));
+      myController.leftStickTarget = null;
+      myController.rightStickTarget = null;
+    }
+  }
+
+}

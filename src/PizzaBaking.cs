@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
+public class PizzaBaking : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
