@@ -263,15 +263,13 @@ public class ChefController : MonoBehaviour
         }
         leftHandPLerp = StartCoroutine(leftLerpValue(1f, 1f, 0.01f)); 
 
-        // The rotation lerp starts only if a rotation lerp handle already exists, so on the first
-        // use the rotation weight is not raised here.
         if (leftHandRLerp != null) {
-            leftHandRLerp = StartCoroutine(LerpLeftRWeight(1f, 1f, 0.1f)); 
+            StopCoroutine(leftHandRLerp);
         }
+        leftHandRLerp = StartCoroutine(LerpLeftRWeight(1f, 1f, 0.1f)); 
 
-        // Passes false, so the lean uses the right-hand path and right-hand weight even for this
-        // left-hand reach, and holds for 2 seconds.
-        StartCoroutine(LeanForward (false, leftStickTarget, 2));
+        // Leans on the left-hand path and holds for 2 seconds.
+        StartCoroutine(LeanForward (true, leftStickTarget, 2));
 
         // brunerGrabed is set elsewhere; this waits indefinitely until it becomes true, then
         // resets it so the next burner waits again.
@@ -291,8 +289,13 @@ public class ChefController : MonoBehaviour
         leftHandPLerp = StartCoroutine(leftLerpValue(0f, 1f, 0.01f)); 
 
         if (leftHandRLerp != null) {
-            leftHandRLerp = StartCoroutine(LerpLeftRWeight(0f, 1f, 0.1f)); 
+            StopCoroutine(leftHandRLerp);
         }
+        leftHandRLerp = StartCoroutine(LerpLeftRWeight(0f, 1f, 0.1f)); 
+
+        // Once the hand has come back the burner no longer holds it, as FridgeOpener does.
+        yield return leftHandPLerp;
+        leftStickTarget = null;
     }
 
     IEnumerator TurnOnHearthRight (RaycastHit hit) {
@@ -306,12 +309,12 @@ public class ChefController : MonoBehaviour
         rightHandPLerp = StartCoroutine(LerpValue(1f, 1f, 0.01f)); 
 
         if (rightHandRLerp != null) {
-            rightHandRLerp = StartCoroutine(LerpRightRWeight(1f, 1f, 0.1f)); 
+            StopCoroutine(rightHandRLerp);
         }
+        rightHandRLerp = StartCoroutine(LerpRightRWeight(1f, 1f, 0.1f)); 
 
-        // Holds the lean for 100 seconds before returning, keeping the body leaned while the right
-        // hand stays on the burner.
-        StartCoroutine(LeanForward (false, rightStickTarget, 100));
+        // Holds the lean for 2 seconds, while the right hand is on the burner.
+        StartCoroutine(LeanForward (false, rightStickTarget, 2));
 
         yield return new WaitUntil (() => brunerGrabed);
 
@@ -329,8 +332,12 @@ public class ChefController : MonoBehaviour
         rightHandPLerp = StartCoroutine(LerpValue(0f, 1f, 0.01f)); 
 
         if (rightHandRLerp != null) {
-            rightHandRLerp = StartCoroutine(LerpRightRWeight(0f, 1f, 0.1f)); 
+            StopCoroutine(rightHandRLerp);
         }
+        rightHandRLerp = StartCoroutine(LerpRightRWeight(0f, 1f, 0.1f)); 
+
+        yield return rightHandPLerp;
+        rightStickTarget = null;
     }
 
     /// <summary>
@@ -419,9 +426,8 @@ public class ChefController : MonoBehaviour
     public IEnumerator LeanForward (bool leftHand, Transform targetPosition, float middleDilay){
         Vector3 prevPosition = transform.localPosition;
         if (leftHand) {
-            // Both branches compare against rightHandBentRange; targets already closer than that
-            // to the camera get no lean.
-            if (Vector3.Distance(Camera.main.transform.position, targetPosition.position) < rightHandBentRange) {yield break;}
+            // Targets already closer than the bent range to the camera get no lean.
+            if (Vector3.Distance(Camera.main.transform.position, targetPosition.position) < leftHandBentRange) {yield break;}
             if (leftHandOccupied) {yield break;}
             Vector3 manipulatedTarget = transform.parent.InverseTransformPoint(targetPosition.position);
             manipulatedTarget = new Vector3(manipulatedTarget.x, manipulatedTarget.y - 0.7f, manipulatedTarget.z);

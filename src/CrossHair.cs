@@ -130,9 +130,6 @@ public class CrossHair : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The sprite follows the right hand's state even when this is the left crosshair.
-	/// </summary>
 	public void PickBtnCall ()
 	{
 		controller.Pick (hit);
@@ -146,7 +143,7 @@ public class CrossHair : MonoBehaviour
 	public void LeftPickBtnCall ()
 	{
 		controller.LeftPick (hit);
-		if (controller.rightHandOccupied) {
+		if (controller.leftHandOccupied) {
 			PickBtnImg.sprite = PickSpr;
 		} else {
 			PickBtnImg.sprite = DropSpr;

@@ -44,6 +44,7 @@ public class EnvoirnmentSelection : MonoBehaviour
 		for (int i = 0; i < locks.Length; i++) {
 			if (i <= Global.compLevels - 1) {
 				locks [i].GetComponentInParent<Button> ().interactable = true;
+				locks [i].SetActive (false);
 			}
 		}
 		source = GetComponent<AudioSource> ();

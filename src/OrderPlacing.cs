@@ -10,9 +10,8 @@ public class OrderPlacing : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
         customers = GetComponents<CustomerOnOff>();
-        // Random.Range with ints excludes the upper bound, so rand is 1 or 2; index 0 is never
-        // chosen, and fewer than three CustomerOnOff components throws.
-        int rand = Random.Range(1, 3);
+        // Random.Range with ints excludes the upper bound, so any of the customers is chosen.
+        int rand = Random.Range(0, customers.Length);
         customers[rand].OrderFood();
     }
 }

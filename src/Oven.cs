@@ -81,8 +81,11 @@ public class Oven : MonoBehaviour
         EndBaking = false;
         OvenAudioSource.Play();
         StartCoroutine(EndBakingCheck());
+        float startTime = Time.time;
         // Baking stops early if the oven is opened, or when the timer runs out.
         yield return new WaitUntil(() => OvenOpened || EndBaking);
+        // Only the time actually baked is taken off.
+        lowestTime = Time.time - startTime;
         
          OvenAudioSource.Stop();
         // The time-out sound plays only when the timer ended the bake, not when the oven was
@@ -111,8 +114,8 @@ public class Oven : MonoBehaviour
 
         for (int i = 0; i < BakingObject.Count; i++)
         {
-            // The full lowestTime is subtracted even if the oven was opened early. Items that fall
-            // under 1 second are finished once; for example, 5s and 8s leave 0 and 3.
+            // Items that fall under 1 second are finished once; for example, 5s and 8s leave 0
+            // and 3.
             BakingObject[i].bakingTime -= lowestTime;
             if (BakingObject[i].bakingTime < 1f && !BakingObject[i].Baked)
                 BakingObject[i].BakingCompleted();
