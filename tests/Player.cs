@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// What a player does in the kitchen: turns to aim a crosshair, touches its buttons, walks.
+/// </summary>
+public static class Player
+{
+    public static Kitchen Kitchen(int level = 2)
+    {
+        Global.Level = level;
+        PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(1);
+        Kitchen k = global::Kitchen.Build();
+        Engine.Step();
+        return k;
+    }
+
+    /// <summary>Turns the player and tilts the camera so that the crosshair's ray meets the point.</summary>
+    public static void Aim(Kitchen k, CrossHair cross, Vector3 point)
+    {
+        for (int i = 0; i < 2; i++) {
+            Vector3 to = (point - k.Camera.transform.position).normalized;
+            Vector3 view = k.Camera.ScreenPointToRay(cross.screenRaycastPosition).direction;
+            view = Quaternion.Inverse(k.Camera.transform.rotation) * view;
+            double pitch = Math.Asin(Math.Clamp(-to.y / view.z, -1, 1));
+            double yaw = Math.Atan2(to.x, to.z) - Math.Atan2(view.x, view.z * Math.Cos(pitch));
+            k.Player.transform.rotation = Quaternion.Euler(0, (float)(yaw * 180 / Math.PI), 0);
+            k.Camera.transform.rotation = Quaternion.Euler(0, (float)(yaw * 180 / Math.PI), 0) * Quaternion.Euler((float)(pitch * 180 / Math.PI), 0, 0);
+        }
+        Engine.Step();
+    }
+
+    public static CrossHair Cross(Kitchen k, bool left) => left ? k.LeftCross : k.RightCross;
+
+    public static bool Occupied(Kitchen k, bool left) => left ? k.Chef.leftHandOccupied : k.Chef.rightHandOccupied;
+
+    /// <summary>Aims with that hand's crosshair and touches its pick button.</summary>
+    public static void Touch(Kitchen k, bool left, Transform target)
+    {
+        Aim(k, Cross(k, left), target.position);
+        if (left) k.LeftCross.LeftPickBtnCall(); else k.RightCross.PickBtnCall();
+    }
+
+    public static void Pick(Kitchen k, bool left, Transform item)
+    {
+        Touch(k, left, item);
+        Assert.True(Engine.RunUntil(() => Occupied(k, left), 6), "picked " + item.name);
+        Engine.Run(2.5f);
+    }
+
+    public static void Drop(Kitchen k, bool left, Transform spot)
+    {
+        Touch(k, left, spot);
+        Assert.True(Engine.RunUntil(() => !Occupied(k, left), 6), "dropped on " + spot.name);
+    }
+
+    public static void Walk(Kitchen k, Vector3 position)
+    {
+        k.Player.Walk(position);
+        Engine.Step();
+    }
+}
