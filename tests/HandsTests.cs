@@ -4,11 +4,51 @@ using Xunit;
 public class HandsTests
 {
     [Fact]
+    public void CrosshairShowsTheButtonForWhatTheHandCanReach()
+    {
+        Kitchen k = Player.Kitchen();
+        CrossHair cross = k.RightCross;
+        Player.Aim(k, cross, k.Knife.transform.position);
+        Assert.Equal(cross.PickableClr, cross.crossHair.color);
+        Assert.True(cross.PickBtn.gameObject.activeSelf);
+        Player.Aim(k, cross, k.Burner.transform.position);
+        Assert.True(cross.BrnrBtn.activeSelf);
+        Player.Aim(k, cross, k.OvenDoor.transform.position + new Vector3(0, 0.1f, 0));
+        Assert.True(cross.FridgeBtn.activeSelf);
+        Player.Aim(k, cross, new Vector3(0, 3, 1));
+        Assert.Equal(cross.NormalClr, cross.crossHair.color);
+        Assert.False(cross.PickBtn.gameObject.activeSelf || cross.BrnrBtn.activeSelf || cross.FridgeBtn.activeSelf);
+
+        // Out of reach from a step back; looking steeply down stretches the reach.
+        Player.Walk(k, new Vector3(0, 0, -1f));
+        Player.Aim(k, cross, k.Knife.transform.position);
+        Assert.False(cross.PickBtn.gameObject.activeSelf);
+        Assert.Equal(1.5f, k.Chef.rightHandRange);
+        Player.Aim(k, cross, new Vector3(0, 0.5f, 0));
+        Assert.Equal(2f, k.Chef.rightHandRange);
+        Player.Walk(k, Vector3.zero);
+
+        // A pick aimed at what is not pickable, with an empty hand, changes nothing.
+        Player.Touch(k, false, k.TableSpot);
+        Engine.Run(1);
+        Assert.False(k.Chef.rightHandOccupied);
+        Assert.Null(k.Chef.curPicked);
+
+        // A full hand looks only for drop spots.
+        Player.Pick(k, false, k.Knife.transform);
+        Player.Aim(k, cross, k.Apple.transform.position);
+        Assert.False(cross.PickBtn.gameObject.activeSelf);
+        Player.Aim(k, cross, k.TableSpot.position);
+        Assert.Equal(cross.DropableClr, cross.crossHair.color);
+        Assert.True(cross.PickBtn.gameObject.activeSelf);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void RightAndLeftHandsPickUpAndDrop()
     {
         Kitchen k = Player.Kitchen();
         Player.Touch(k, false, k.Knife.transform);
-        Assert.True(k.RightCross.PickBtn.gameObject.activeSelf);
         Assert.True(Engine.RunUntil(() => k.Chef.rightHandOccupied, 6));
         Assert.Equal("Picked", k.Knife.tag);
         Assert.Equal(LayerMask.NameToLayer("Camera2"), k.Knife.gameObject.layer);
@@ -19,13 +59,62 @@ public class HandsTests
         Assert.Same(k.Apple, k.Chef.leftCurPicked);
         Assert.Same(k.Chef.leftPickingHand, k.Apple.transform.parent);
         Assert.True(Vector3.Distance(k.Apple.transform.position, k.Chef.leftInhandObjects[0].position) < 0.02f);
+        Assert.Same(k.LeftCross.DropSpr, k.LeftCross.PickBtnImg.sprite);
 
         Player.Drop(k, false, k.TableSpot);
         Assert.Equal("Pickable", k.Knife.tag);
         Assert.Null(k.Knife.transform.parent);
         Assert.Equal(LayerMask.NameToLayer("Camera1"), k.Knife.gameObject.layer);
+        Assert.True(Vector3.Distance(k.Knife.transform.position, k.TableSpot.position) < 0.3f);
         Player.Drop(k, true, k.LeftTableSpot);
         Assert.Null(k.Chef.leftCurPicked);
         Assert.False(k.Chef.leftHandOccupied);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EitherHandTurnsABurnerOnAndOff()
+    {
+        Kitchen k = Player.Kitchen();
+        Player.Aim(k, k.RightCross, k.Burner.transform.position);
+        k.RightCross.BrnrBtnCall();
+        Assert.True(Engine.RunUntil(() => k.Burner.Fire.activeSelf, 6));
+        Assert.True(Quaternion.Angle(k.Burner.transform.localRotation, Quaternion.Euler(90, -180, 0)) < 0.2f);
+        Assert.True(Engine.RunUntil(() => k.Chef.rightStickTarget == null, 8));
+
+        Player.Aim(k, k.LeftCross, k.Burner.transform.position);
+        k.LeftCross.BrnrBtnCall();
+        Assert.True(Engine.RunUntil(() => k.Burner.goingToTurn == false && !k.Burner.Fire.activeSelf, 6));
+        Assert.True(Quaternion.Angle(k.Burner.transform.localRotation, Quaternion.Euler(0, -180, 0)) < 0.2f);
+
+        // The hand comes back from the knob, so the next pick reaches its item.
+        Player.Pick(k, true, k.Apple.transform);
+        Assert.Null(k.Chef.leftStickTarget);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EitherHandOpensAndClosesTheOvenDoor()
+    {
+        Kitchen k = Player.Kitchen();
+        OpenningObjectInfo door = k.OvenDoor.Info;
+        Player.Aim(k, k.RightCross, k.OvenDoor.transform.position + new Vector3(0, 0.1f, 0));
+        k.RightCross.FridgeBtnCall();
+        Assert.True(Engine.RunUntil(() => door.FridgeOpened, 2));
+        Assert.True(k.Oven.OvenOpened);
+        Assert.Equal("Fridge", door.ClosingTagObject.tag);
+        Engine.Run(2);
+        Assert.True(Quaternion.Angle(door.FridgeDoorTween.transform.localRotation, Quaternion.Euler(-90, 0, 0)) < 1);
+        Assert.Null(k.Chef.rightStickTarget);
+
+        Player.Aim(k, k.LeftCross, door.ClosingTagObject.transform.position);
+        Assert.True(k.LeftCross.FridgeBtn.activeSelf);
+        k.LeftCross.FridgeBtnCall();
+        Assert.True(Engine.RunUntil(() => !door.FridgeOpened, 2));
+        Assert.False(k.Oven.OvenOpened);
+        Assert.Equal("Untagged", door.ClosingTagObject.tag);
+        Engine.Run(2);
+        Assert.True(Quaternion.Angle(door.FridgeDoorTween.transform.localRotation, Quaternion.identity) < 1);
+        Assert.Empty(Engine.Errors);
     }
 }
