@@ -101,7 +101,7 @@ public class Kitchen
         dish.chef = chef;
         dish.Recipee = steps.Select((s, i) => new RequiredIngredients {
             RecipeIng = s,
-            Hint = Box(s + " Hint", g.transform, Vector3.zero, new Vector3(0.3f, 0.02f, 0.3f), "Dropable"),
+            Hint = Box(s + " Hint", g.transform, new Vector3(0, 0.08f * i, 0), new Vector3(0.3f, 0.02f, 0.3f), "Dropable"),
         }).ToArray();
         for (int i = 1; i < steps.Length; i++) dish.Recipee[i].Hint.SetActive(false);
         return dish;
@@ -422,7 +422,9 @@ public class Kitchen
     /// <summary>The sandwich recipe that the manager runs: a plate, then two sandwiches on it.</summary>
     void CreateSandwich()
     {
-        Plate = Dish("Sandwich Plate", null, Counter(200, 0.6f), Chef, "Bread");
+        Plate = Dish("Sandwich Plate", null, Counter(200, 0.6f), Chef, "Bread", "Tomato");
+        Plate.indicatorOn = true;
+        Plate.Recipee[1].Guidence = "Put The Tomato On The Bread";
         Sandwich1 = Dish("Sandwich 1", null, Counter(225, 0.6f), Chef, "Bread");
         Sandwich2 = Dish("Sandwich 2", null, Counter(250, 0.6f), Chef, "Tomato");
         Manager.recipe = new RecipeInfo {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +50,8 @@ public static class Player
     {
         Touch(k, left, item);
         Assert.True(Engine.RunUntil(() => Occupied(k, left), 6), "picked " + item.name);
-        Engine.Run(2.5f);
+        Engine.RunUntil(() => (left ? k.Chef.leftHandPWeight : k.Chef.rightHandPWeight) <= 0.01f, 6);
+        Engine.Step();
     }
 
     public static void Drop(Kitchen k, bool left, Transform spot)
@@ -61,6 +63,27 @@ public static class Player
     public static void Walk(Kitchen k, Vector3 position)
     {
         k.Player.Walk(position);
+        Engine.Step();
+    }
+}
+
+public static class Scene
+{
+    /// <summary>Runs the kitchen until the menu has handed over to the level's manager.</summary>
+    public static void Level(Kitchen k)
+    {
+        Assert.True(Engine.RunUntil(() => k.Manager.LevelManagers[k.Manager.LevelNum - 1].activeSelf, 20));
+        Engine.Step();
+    }
+
+    public static string Warning => WarningText.warning.warningTxt.gameObject.activeSelf ? WarningText.warning.warningTxt.text : null;
+
+    public static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
+
+    /// <summary>Puts something down at a place without the hands, as a scene's item lying there.</summary>
+    public static void Put(Component item, Vector3 position)
+    {
+        item.transform.position = position;
         Engine.Step();
     }
 }
