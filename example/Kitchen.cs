@@ -159,7 +159,7 @@ public class Kitchen
         }
 
         // The chopping board with the points the hands hold while chopping.
-        GameObject board = Box("Chopping Board", null, Counter(-120), new Vector3(0.4f, 0.02f, 0.3f));
+        GameObject board = Box("Chopping Board", null, Counter(-120), new Vector3(0.4f, 0.02f, 0.3f), "Pickable", Camera1);
         ChoppingBoard = board.AddComponent<Pickable>();
         Choping = chef.AddComponent<Choping>();
         Choping.leftHandPoint = Obj("Left Hand Point", board.transform, new Vector3(-0.1f, 0.05f, 0)).transform;
@@ -246,7 +246,7 @@ public class Kitchen
         Bread = Ingredient("Bread", 200);
 
         // The oven, its door on a hinge, and the handle that shows once the door is open.
-        GameObject oven = Box("Oven", null, Counter(-80, 1f), new Vector3(0.5f, 0.4f, 0.5f), "Untagged", IgnoreRaycast, true);
+        GameObject oven = Box("Oven", null, Counter(-80, 1f), new Vector3(0.5f, 0.6f, 0.5f), "Untagged", IgnoreRaycast, true);
         oven.transform.localRotation = Quaternion.Euler(0, -80, 0);
         Oven = oven.AddComponent<Oven>();
         Oven.ind = 1;
@@ -310,15 +310,15 @@ public class Kitchen
         CreateSandwich();
     }
 
-    /// <summary>Level 1: two salad bowls filled in turn; a chopped apple goes in the first.</summary>
+    /// <summary>Level 1: two salad bowls filled in turn, then served.</summary>
     GameObject CreateSaladLevel()
     {
         GameObject level = Obj("Salad Level", null, Vector3.zero);
         Salad = level.AddComponent<SaladLevelManager>();
         Salad.SaladPlateStands = Obj("Salad Plate Stands", level.transform, Counter(150)).transform;
-        Dish bowl1 = Dish("Salad Bowl 1", level.transform, Counter(-40), Chef, "Apple");
-        Dish bowl2 = Dish("Salad Bowl 2", level.transform, Counter(-60), Chef, "Tomato");
-        GameObject hint2 = Obj("Salad Bowl 2 Stand Hint", level.transform, Counter(-60));
+        Dish bowl1 = Dish("Salad Bowl 1", level.transform, Counter(-40), Chef, "Tomato");
+        Dish bowl2 = Dish("Salad Bowl 2", level.transform, Counter(140), Chef, "Bread");
+        GameObject hint2 = Obj("Salad Bowl 2 Stand Hint", level.transform, Counter(140));
         hint2.SetActive(false);
         Salad.thisLevelDishes = new[] {
             new DishesInfo { Dish = bowl1, dishHint = Obj("Salad Bowl 1 Stand Hint", level.transform, Counter(-40)), HoldIndex = 1 },
@@ -329,6 +329,8 @@ public class Kitchen
         ChopTrack.choppingBoard = ChoppingBoard;
         ChopTrack.choppingBoardAdjustingPoint = Obj("Board Point", level.transform, Counter(150)).transform;
         ChopTrack.OrderPlacement = Manager.generalOrderPlacingPositions;
+        bowl1.Recipee[0].OnIngredientAdd = new UnityEvent();
+        bowl1.Recipee[0].OnIngredientAdd.AddListener(ChopTrack.StartOnFinalDishPickable);
         level.SetActive(false);
         return level;
     }
@@ -425,12 +427,12 @@ public class Kitchen
         Plate = Dish("Sandwich Plate", null, Counter(200, 0.6f), Chef, "Bread", "Tomato");
         Plate.indicatorOn = true;
         Plate.Recipee[1].Guidence = "Put The Tomato On The Bread";
-        Sandwich1 = Dish("Sandwich 1", null, Counter(225, 0.6f), Chef, "Bread");
-        Sandwich2 = Dish("Sandwich 2", null, Counter(250, 0.6f), Chef, "Tomato");
+        Sandwich1 = Dish("Sandwich 1", null, Counter(230, 0.6f), Chef, "Bread");
+        Sandwich2 = Dish("Sandwich 2", null, Counter(260, 0.6f), Chef, "Tomato");
         Manager.recipe = new RecipeInfo {
             Plat = Plate, Sandwich1 = Sandwich1, Sandwich2 = Sandwich2,
-            sandwich1Hint = Obj("Sandwich 1 Hint", null, Counter(225, 0.6f)),
-            sandwich2Hint = Obj("Sandwich 2 Hint", null, Counter(250, 0.6f)),
+            sandwich1Hint = Obj("Sandwich 1 Hint", null, Counter(230, 0.6f)),
+            sandwich2Hint = Obj("Sandwich 2 Hint", null, Counter(260, 0.6f)),
         };
         Manager.recipe.sandwich1Hint.SetActive(false);
         Manager.recipe.sandwich2Hint.SetActive(false);

@@ -22,7 +22,7 @@ public class LevelIndicatorManager : MonoBehaviour
 
     void Update()
     {
-        for (int i = 0; i < targets.Count; i++) {
+        for (int i = 0; i < indicators.Count && i < targets.Count; i++) {
             if (targets[i] != null) {
                 indicators[i].transform.position = targets[i].position + Vector3.up * height;
             }

@@ -40,24 +40,38 @@ public static class Player
     public static bool Occupied(Kitchen k, bool left) => left ? k.Chef.leftHandOccupied : k.Chef.rightHandOccupied;
 
     /// <summary>Aims with that hand's crosshair and touches its pick button.</summary>
-    public static void Touch(Kitchen k, bool left, Transform target)
+    public static void Touch(Kitchen k, bool left, Transform target, Vector3 offset = default)
     {
-        Aim(k, Cross(k, left), target.position);
+        Aim(k, Cross(k, left), target.position + offset);
         if (left) k.LeftCross.LeftPickBtnCall(); else k.RightCross.PickBtnCall();
     }
 
-    public static void Pick(Kitchen k, bool left, Transform item)
+    public static void Pick(Kitchen k, bool left, Transform item, Vector3 offset = default)
     {
-        Touch(k, left, item);
+        Touch(k, left, item, offset);
         Assert.True(Engine.RunUntil(() => Occupied(k, left), 6), "picked " + item.name);
         Engine.RunUntil(() => (left ? k.Chef.leftHandPWeight : k.Chef.rightHandPWeight) <= 0.01f, 6);
         Engine.Step();
     }
 
-    public static void Drop(Kitchen k, bool left, Transform spot)
+    public static void Drop(Kitchen k, bool left, Transform spot, Vector3 offset = default)
     {
-        Touch(k, left, spot);
+        Touch(k, left, spot, offset);
         Assert.True(Engine.RunUntil(() => !Occupied(k, left), 6), "dropped on " + spot.name);
+    }
+
+    /// <summary>Chops the apple with the knife until it is a bunch; the right hand keeps the knife.</summary>
+    public static void Chop(Kitchen k)
+    {
+        Pick(k, true, k.Apple.transform);
+        Pick(k, false, k.Knife.transform);
+        k.Choping.StartChopingCall();
+        Engine.Run(3);
+        while (k.Choping.chopping) {
+            k.Choping.Slice();
+            Engine.Run(1);
+        }
+        Engine.Run(4);
     }
 
     public static void Walk(Kitchen k, Vector3 position)
