@@ -148,7 +148,8 @@ public class Kitchen
         Camera = cam.AddComponent<Camera>();
         GameObject handsCam = Obj("Hands Camera", chef.transform, new Vector3(0, 1.6f, 0), typeof(Camera));
         Chef = chef.AddComponent<ChefController>();
-        Chef.rightHandBentRange = Chef.leftHandBentRange = 1.2f;
+        Chef.rightHandBentRange = 1.2f;
+        Chef.leftHandBentRange = 0.9f;
         Chef.pickingHand = Hand("RightHand", new Vector3(0.25f, 1.2f, 0.3f), out Chef.InhandObjects);
         Chef.leftPickingHand = Hand("LeftHand", new Vector3(-0.25f, 1.2f, 0.3f), out Chef.leftInhandObjects);
         Transform Hand(string name, Vector3 at, out Transform[] inHand)
@@ -235,11 +236,11 @@ public class Kitchen
         fruit.ChoppedObjectInPlayerLeftHand.SetActive(false);
         fruit.ChoppedObjectInPlayerRightHand.SetActive(false);
 
-        GameObject knob = Box("Burner", null, Counter(60), new Vector3(0.1f, 0.1f, 0.1f), "Burner");
+        GameObject knob = Box("Burner", null, Counter(60, 1.1f), new Vector3(0.1f, 0.1f, 0.1f), "Burner");
         knob.transform.localRotation = Quaternion.Euler(0, -180, 0);
         Burner = knob.AddComponent<HearthBurner>();
         Burner.IkPos = Obj("Burner Ik", knob.transform, Vector3.zero).transform;
-        Burner.Fire = Obj("Fire", null, Counter(60) + new Vector3(0, 0.1f, 0));
+        Burner.Fire = Obj("Fire", null, Counter(60, 1.1f) + new Vector3(0, 0.1f, 0));
         Burner.Fire.SetActive(false);
 
         Tomato = Ingredient("Tomato", 180);

@@ -76,20 +76,28 @@ public class HandsTests
     public void EitherHandTurnsABurnerOnAndOff()
     {
         Kitchen k = Player.Kitchen();
+        Vector3 stand = k.Chef.transform.localPosition;
         Player.Aim(k, k.RightCross, k.Burner.transform.position);
+        Assert.True(k.RightCross.BrnrBtn.activeSelf);
         k.RightCross.BrnrBtnCall();
+        Assert.True(Engine.RunUntil(() => k.Chef.rightHandRWeight > 0.85f, 4));
         Assert.True(Engine.RunUntil(() => k.Burner.Fire.activeSelf, 6));
         Assert.True(Quaternion.Angle(k.Burner.transform.localRotation, Quaternion.Euler(90, -180, 0)) < 0.2f);
         Assert.True(Engine.RunUntil(() => k.Chef.rightStickTarget == null, 8));
+        Assert.True(Engine.RunUntil(() => k.Chef.transform.localPosition == stand, 4), "the lean ends");
 
+        // The left hand reaches and leans by its own range, even with the right hand full.
+        Player.Pick(k, false, k.Knife.transform);
         Player.Aim(k, k.LeftCross, k.Burner.transform.position);
         k.LeftCross.BrnrBtnCall();
+        Assert.True(Engine.RunUntil(() => Vector3.Distance(k.Chef.transform.localPosition, stand) > 0.3f, 3), "leans");
+        Assert.True(Engine.RunUntil(() => k.Chef.leftHandRWeight > 0.85f, 4));
         Assert.True(Engine.RunUntil(() => k.Burner.goingToTurn == false && !k.Burner.Fire.activeSelf, 6));
         Assert.True(Quaternion.Angle(k.Burner.transform.localRotation, Quaternion.Euler(0, -180, 0)) < 0.2f);
 
         // The hand comes back from the knob, so the next pick reaches its item.
+        Assert.True(Engine.RunUntil(() => k.Chef.leftStickTarget == null && k.Chef.transform.localPosition == stand, 8));
         Player.Pick(k, true, k.Apple.transform);
-        Assert.Null(k.Chef.leftStickTarget);
         Assert.Empty(Engine.Errors);
     }
 

@@ -140,11 +140,13 @@ public class LevelTests
             Assert.Single(table.groups, g => g.spawned);
             Assert.All(table.groups, g => Assert.Equal(g.spawned, g.Customers[0].activeSelf));
         }
+        UnityEngine.Random.InitState(3);
         k.Manager.OrderPlacing();
         Engine.Run(0.9f);
         Assert.Null(k.Manager.OrderPlace);
         Engine.Run(0.2f);
-        Group ordering = k.Customers.SelectMany(c => c.groups).Single(g => g.orderPlace.activeSelf);
+        // Any table may order; with this seed it is the first.
+        Group ordering = k.Customers[0].groups.Single(g => g.orderPlace.activeSelf);
         Assert.True(ordering.spawned);
         Assert.Same(ordering.orderPlace, k.Manager.OrderPlace);
         Assert.Contains(ordering.orderPlace.transform.GetChild(0), k.Indicators.targets);
