@@ -97,7 +97,9 @@ public class HandsTests
 
         // The hand comes back from the knob, so the next pick reaches its item.
         Assert.True(Engine.RunUntil(() => k.Chef.leftStickTarget == null && k.Chef.transform.localPosition == stand, 8));
-        Player.Pick(k, true, k.Apple.transform);
+        Player.Touch(k, true, k.Apple.transform);
+        Assert.True(Engine.RunUntil(() => Vector3.Distance(k.Chef.transform.localPosition, stand) > 0.3f, 3), "leans");
+        Assert.True(Engine.RunUntil(() => k.Chef.leftHandOccupied, 6));
         Assert.Empty(Engine.Errors);
     }
 
