@@ -17,8 +17,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
-        public Transform transform => collider.transform;
     }
 
     public struct LayerMask
@@ -29,7 +27,6 @@ namespace UnityEngine
         /// <summary>Unity's built-in layers, then the game's own Camera1 and Camera2.</summary>
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Camera1", "Camera2" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static int GetMask(params string[] layers) => layers.Sum(n => 1 << NameToLayer(n));
     }
 
     public class Collider : Component
@@ -106,7 +103,7 @@ namespace UnityEngine
                 if (c.Raycast(ray, out float d) && d <= best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * d };
                 }
             return hitInfo.collider != null;
         }
@@ -169,9 +166,7 @@ namespace UnityEngine
         readonly Dictionary<Transform, (Vector3, Quaternion)> rest = new Dictionary<Transform, (Vector3, Quaternion)>();
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) ? (int)v : 0;
         public void SetIKPosition(AvatarIKGoal goal, Vector3 position) { ikPosition[(int)goal] = position; }
         public void SetIKRotation(AvatarIKGoal goal, Quaternion rotation) { ikRotation[(int)goal] = rotation; }
         public void SetIKPositionWeight(AvatarIKGoal goal, float weight) { positionWeight[(int)goal] = Mathf.Clamp01(weight); }

@@ -211,7 +211,6 @@ namespace UnityEngine
             get => localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
-        public Vector3 forward => rotation * Vector3.forward;
     }
 
     public class RectTransform : Transform { }

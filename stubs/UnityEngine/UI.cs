@@ -36,7 +36,6 @@ namespace UnityEngine.Events
     {
         public List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray()) call();
