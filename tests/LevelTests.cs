@@ -19,17 +19,18 @@ public class LevelTests
         Assert.Equal("Pick Up Orange Pizza Sauce Bottle & Put Pizza Sauce On Dough", Line);
         Assert.Same(k.SauceBottle.transform, k.Indicators.targets[0]);
 
-        void Sauce(bool left, Pickable bottle, string next)
+        // Takes the item to the spot and works there until the level says the next line.
+        void Work(PlaceNHold spot, bool left, Pickable item, string next)
         {
             Player.Walk(k, Vector3.zero);
-            Player.Pick(k, left, bottle.transform);
-            Player.Walk(k, k.SaucingSpot.transform.position);
-            k.SaucingSpot.TriggerStartAction();
+            Player.Pick(k, left, item.transform);
+            Player.Walk(k, spot.transform.position);
+            spot.TriggerStartAction();
             Assert.True(Engine.RunUntil(() => Line == next, 10), next);
-            k.SaucingSpot.TriggerEndAction();
+            spot.TriggerEndAction();
         }
-        Sauce(false, k.SauceBottle, "Pick Up Red Ketch Up Bottle & Add Ketch Up In Pizza");
-        Sauce(true, k.KetchUpBottle, "Pizza Saucing Done. Leave Saucing Position");
+        Work(k.SaucingSpot, false, k.SauceBottle, "Pick Up Red Ketch Up Bottle & Add Ketch Up In Pizza");
+        Work(k.SaucingSpot, true, k.KetchUpBottle, "Pizza Saucing Done. Leave Saucing Position");
         Assert.True(level.SaucingBtnEndAction.enabled);
         Player.Walk(k, Vector3.zero);
         Engine.Step();
@@ -38,17 +39,8 @@ public class LevelTests
         Player.Drop(k, false, k.TableSpot);
         Player.Drop(k, true, k.LeftTableSpot);
 
-        void Spread(bool left, Pickable topping, string next)
-        {
-            Player.Walk(k, Vector3.zero);
-            Player.Pick(k, left, topping.transform);
-            Player.Walk(k, k.SpreadingSpot.transform.position);
-            k.SpreadingSpot.TriggerStartAction();
-            Assert.True(Engine.RunUntil(() => Line == next, 10), next);
-            k.SpreadingSpot.TriggerEndAction();
-        }
-        Spread(false, k.Chicken, "Pick Up Onion & Add In Pizza");
-        Spread(true, k.Onion, "All Ingredients Are Added. Now Pick Up Pizza Pan & Put It For Baking.");
+        Work(k.SpreadingSpot, false, k.Chicken, "Pick Up Onion & Add In Pizza");
+        Work(k.SpreadingSpot, true, k.Onion, "All Ingredients Are Added. Now Pick Up Pizza Pan & Put It For Baking.");
         Player.Walk(k, Vector3.zero);
         Player.Drop(k, false, k.TableSpot, new Vector3(0.1f, 0, 0));
         Player.Pick(k, false, k.Pizza.transform, new Vector3(0, 0, 0.12f));
