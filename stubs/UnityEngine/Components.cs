@@ -93,6 +93,17 @@ namespace UnityEngine
 
     public static class Physics
     {
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        /// <summary>The layer collision matrix: colliders on ignored layer pairs never meet.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignored.Add(pair); else ignored.Remove(pair);
+        }
+
+        internal static bool Meet(int layer1, int layer2) => !ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+
         /// <summary>The nearest box on the mask's layers that the ray meets within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {

@@ -231,7 +231,7 @@ namespace UnityEngine
                 {
                     case WaitForSeconds _: return time + 1e-6 >= c.resumeAt;
                     case WaitUntil u: return u.predicate();
-                    case Coroutine other: return other.done;
+                    case Coroutine other: return other.done && !other.stopped;
                     case AsyncOperation op: return op.isDone;
                     default: return true;
                 }
@@ -276,7 +276,7 @@ namespace UnityEngine
         // ---------------------------------------------------------------- physics
 
         /// <summary>Sends OnTriggerEnter/Exit to both objects when a trigger and another collider start
-        /// or stop overlapping; disabled colliders and inactive objects take no part.</summary>
+        /// or stop overlapping; disabled colliders, inactive objects and ignored layer pairs take no part.</summary>
         static void Triggers()
         {
             Collider[] all = SceneObjects().Where(g => g.Live).SelectMany(g => g.components.OfType<Collider>())
@@ -286,7 +286,7 @@ namespace UnityEngine
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                     if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject
-                        && Overlap(bounds[i], bounds[j]))
+                        && Physics.Meet(all[i].gameObject.layer, all[j].gameObject.layer) && Overlap(bounds[i], bounds[j]))
                         now.Add((all[i], all[j]));
             var entered = now.Where(p => !touching.Contains(p)).ToList();
             var left = touching.Where(p => !now.Contains(p) && Array.IndexOf(all, p.Item1) >= 0 && Array.IndexOf(all, p.Item2) >= 0).ToList();

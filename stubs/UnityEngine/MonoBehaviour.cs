@@ -42,7 +42,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
+        internal bool done, stopped;
         internal int yieldFrame;
         internal double resumeAt;
         internal object waitingOn;
@@ -66,15 +66,16 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 
+        /// <summary>A coroutine that waits on a stopped one stays waiting, as in Unity.</summary>
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null) routine.done = true;
+            if (routine != null && !routine.done) routine.done = routine.stopped = true;
         }
 
         /// <summary>Stops the coroutines running now; those started after the call keep running.</summary>
         public void StopAllCoroutines()
         {
-            foreach (Coroutine c in routines) c.done = true;
+            foreach (Coroutine c in routines) StopCoroutine(c);
             routines.Clear();
         }
 
