@@ -293,8 +293,8 @@ public class ChefController : MonoBehaviour
         }
         leftHandRLerp = StartCoroutine(LerpLeftRWeight(0f, 1f, 0.1f)); 
 
-        // Once the hand has come back the burner no longer holds it, as FridgeOpener does.
-        yield return leftHandPLerp;
+        // A second after the hand lets go the burner no longer holds it, as FridgeOpener does.
+        yield return new WaitForSeconds(1f);
         leftStickTarget = null;
     }
 
@@ -336,7 +336,7 @@ public class ChefController : MonoBehaviour
         }
         rightHandRLerp = StartCoroutine(LerpRightRWeight(0f, 1f, 0.1f)); 
 
-        yield return rightHandPLerp;
+        yield return new WaitForSeconds(1f);
         rightStickTarget = null;
     }
 

@@ -145,10 +145,11 @@ public class Choping : MonoBehaviour
         myController.StopCoroutine(three);
         myController.StopCoroutine(four);
 
-        myController.StartCoroutine(myController.LerpValue(0, 2, 0.01f));
-        myController.StartCoroutine(myController.leftLerpValue(0, 2, 0.01f));
-        myController.StartCoroutine(myController.LerpRightRWeight(0, 2, 0.01f));
-        myController.StartCoroutine(myController.LerpLeftRWeight(0, 2, 0.01f));
+        // Kept as the chef's handles, so the next reach or drop stops these return lerps.
+        myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 2, 0.01f));
+        myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0, 2, 0.01f));
+        myController.rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(0, 2, 0.01f));
+        myController.leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(0, 2, 0.01f));
 
         chopping = false;
         leftCrossHair.SetActive(true);

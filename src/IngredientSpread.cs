@@ -37,6 +37,8 @@ public class IngredientSpread : MonoBehaviour
       ingToSprd = myController.leftCurPicked.GetComponent<IngredientToSpread>();
       myController.leftStickTarget = LeftIkPos;
       // The lerp runs on the chef, so it is stopped through the chef in EndSpreading.
+      if(one != null)
+        myController.StopCoroutine(one);
       one = myController.StartCoroutine(myController.leftLerpValue(1f, 3, 0.01f));
       // Set before the wait, so releasing during the lerp still resets the hands.
       spreading = true;
@@ -48,6 +50,8 @@ public class IngredientSpread : MonoBehaviour
     else if(myController.curPicked != null && myController.curPicked.GetComponent<IngredientToSpread>()){
       ingToSprd = myController.curPicked.GetComponent<IngredientToSpread>();
       myController.rightStickTarget = RightIkPos;
+      if(three != null)
+        myController.StopCoroutine(three);
       three = myController.StartCoroutine(myController.LerpValue(1f, 3, 0.01f));
        spreading = true;
        yield return three;
@@ -74,9 +78,10 @@ public class IngredientSpread : MonoBehaviour
       // Both hands are reset whichever one was spreading.
       RightIkPos.GetComponent<Animator>().enabled = false;
       LeftIkPos.GetComponent<Animator>().enabled = false;
-      // Lerps both sides back to 0 and clears both stick targets.
-      myController.StartCoroutine(myController.LerpValue(0f, 3, 0.01f));
-      myController.StartCoroutine(myController.leftLerpValue(0f, 3, 0.01f));
+      // Lerps both sides back to 0 and clears both stick targets; the lerps are kept as the chef's
+      // handles too, so the next reach or drop stops them.
+      three = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0f, 3, 0.01f));
+      one = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0f, 3, 0.01f));
       myController.leftStickTarget = null;
       myController.rightStickTarget = null;
     }

@@ -80,10 +80,12 @@ public class Oven : MonoBehaviour
         Baking = true;
         EndBaking = false;
         OvenAudioSource.Play();
-        StartCoroutine(EndBakingCheck());
+        Coroutine timer = StartCoroutine(EndBakingCheck());
         float startTime = Time.time;
         // Baking stops early if the oven is opened, or when the timer runs out.
         yield return new WaitUntil(() => OvenOpened || EndBaking);
+        // This bake's timer stops with it, so it cannot end a later bake.
+        StopCoroutine(timer);
         // Only the time actually baked is taken off.
         lowestTime = Time.time - startTime;
         

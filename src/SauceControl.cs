@@ -43,10 +43,11 @@ public class SauceControl : MonoBehaviour
         if (four != null) myController.StopCoroutine(four);
         saucing = false;
         sauce.PourSauce(false);
-        myController.StartCoroutine(myController.LerpValue(0, 3, 0.01f));
-        myController.StartCoroutine(myController.LerpRightRWeight(0, 3, 0.01f));
-        myController.StartCoroutine(myController.leftLerpValue(0, 3, 0.01f));
-        myController.StartCoroutine(myController.LerpLeftRWeight(0, 3, 0.01f));
+        // The return lerps are kept as the chef's handles too, so the next reach or drop stops them.
+        three = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 3, 0.01f));
+        four = myController.rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(0, 3, 0.01f));
+        one = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0, 3, 0.01f));
+        two = myController.leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(0, 3, 0.01f));
         GeneralMethods.ChangeLayer(gameObject, "Camera2", true);
         myController.leftStickTarget = null;
         myController.rightStickTarget = null;
