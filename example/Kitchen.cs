@@ -9,7 +9,8 @@ using UnityStandardAssets.Characters.FirstPerson;
 /// The engine's part of loading the kitchen scene: scenes are not written here, so this creates the
 /// scene's objects with the game's own classes and sets the fields and events that the inspector
 /// would. Boxes and empty objects stand for the art. The player stands at the origin looking along
-/// +z; what he works with lies around him on the counter, within reach of a hand.
+/// +z; what he works with lies around him on the counter, within reach of a hand, but the pizza, which
+/// lies between its saucing and spreading spots.
 /// </summary>
 public class Kitchen
 {
@@ -39,10 +40,14 @@ public class Kitchen
     Transform ui;
 
     const int Camera1 = 8, Camera2 = 9, IgnoreRaycast = 2;
+    /// <summary>Where the pizza lies: between the saucing spot, whose player faces -x, and the spreading spot.</summary>
+    static readonly Vector3 PizzaPlace = new Vector3(-0.6f, 1f, -2f);
 
     public static Kitchen Build()
     {
         var k = new Kitchen();
+        // The project's physics settings: what is held (Camera2) meets no dish, oven or action spot.
+        Physics.IgnoreLayerCollision(Camera2, IgnoreRaycast, true);
         Engine.Load(k.Create);
         return k;
     }
@@ -96,7 +101,9 @@ public class Kitchen
 
     static Dish Dish(string name, Transform parent, Vector3 localPosition, ChefController chef, params string[] steps)
     {
-        GameObject g = Box(name, parent, localPosition, new Vector3(0.4f, 0.4f, 0.4f), "Untagged", IgnoreRaycast, true);
+        // The trigger, as wide as the hints, reaches up to where a drop lets go, 0.2 above the hint aimed at.
+        GameObject g = Box(name, parent, localPosition, new Vector3(0.3f, 0.8f, 0.3f), "Untagged", IgnoreRaycast, true);
+        g.GetComponent<BoxCollider>().center = new Vector3(0, 0.2f, 0);
         var dish = g.AddComponent<Dish>();
         dish.chef = chef;
         dish.Recipee = steps.Select((s, i) => new RequiredIngredients {
@@ -105,6 +112,17 @@ public class Kitchen
         }).ToArray();
         for (int i = 1; i < steps.Length; i++) dish.Recipee[i].Hint.SetActive(false);
         return dish;
+    }
+
+    /// <summary>A step that the dish then shows itself: the ingredient added is hidden and the dish's
+    /// own part, carried with it, is shown.</summary>
+    static void ShowsItself(Dish dish, int step, string part)
+    {
+        GameObject own = Obj(part, dish.transform, dish.Recipee[step].Hint.transform.localPosition);
+        own.SetActive(false);
+        dish.Recipee[step].Dummy = true;
+        dish.Recipee[step].OnIngredientAdd = dish.Recipee[step].OnIngredientAdd ?? new UnityEvent();
+        dish.Recipee[step].OnIngredientAdd.AddListener(() => own.SetActive(true));
     }
 
     static PlaceNHold Spot(string name, Vector3 position, Transform ui, bool active)
@@ -182,11 +200,11 @@ public class Kitchen
         Choping.peelingClip = new AudioClip();
 
         Saucing = chef.AddComponent<SauceControl>();
-        Saucing.LeftIkPos = Obj("Saucing Left Ik", null, new Vector3(-0.1f, 1.3f, -1.6f)).transform;
-        Saucing.RightIkPos = Obj("Saucing Right Ik", null, new Vector3(0.1f, 1.3f, -1.6f)).transform;
+        Saucing.LeftIkPos = Obj("Saucing Left Ik", null, PizzaPlace + new Vector3(0, 0.3f, -0.05f)).transform;
+        Saucing.RightIkPos = Obj("Saucing Right Ik", null, PizzaPlace + new Vector3(0, 0.3f, 0.05f)).transform;
         Spreading = chef.AddComponent<IngredientSpread>();
-        Spreading.LeftIkPos = Obj("Spreading Left Ik", null, new Vector3(1.4f, 1.3f, -1.6f), typeof(Animator)).transform;
-        Spreading.RightIkPos = Obj("Spreading Right Ik", null, new Vector3(1.6f, 1.3f, -1.6f), typeof(Animator)).transform;
+        Spreading.LeftIkPos = Obj("Spreading Left Ik", null, PizzaPlace + new Vector3(0, 0.3f, 0.05f), typeof(Animator)).transform;
+        Spreading.RightIkPos = Obj("Spreading Right Ik", null, PizzaPlace + new Vector3(0, 0.3f, -0.05f), typeof(Animator)).transform;
         Spreading.LeftIkPos.GetComponent<Animator>().enabled = Spreading.RightIkPos.GetComponent<Animator>().enabled = false;
         var opener = chef.AddComponent<FridgeOpener>();
 
@@ -282,6 +300,7 @@ public class Kitchen
             table.groups = Enumerable.Range(0, 2).Select(j => {
                 GameObject place = Obj($"Order Place {i}.{j}", customers.transform, new Vector3(i * 2, 0, j * 2));
                 Obj("Order Point", place.transform, new Vector3(0, 1, 0));
+                Box("Order Table", place.transform, new Vector3(0, 0.95f, 0), new Vector3(0.6f, 0.02f, 0.6f), "Dropable");
                 place.SetActive(false);
                 GameObject guest = Obj($"Customer {i}.{j}", customers.transform, new Vector3(i * 2, 0, j * 2 + 0.5f));
                 guest.SetActive(false);
@@ -317,8 +336,8 @@ public class Kitchen
         GameObject level = Obj("Salad Level", null, Vector3.zero);
         Salad = level.AddComponent<SaladLevelManager>();
         Salad.SaladPlateStands = Obj("Salad Plate Stands", level.transform, Counter(150)).transform;
-        Dish bowl1 = Dish("Salad Bowl 1", level.transform, Counter(-40), Chef, "Tomato");
-        Dish bowl2 = Dish("Salad Bowl 2", level.transform, Counter(140), Chef, "Bread");
+        Dish bowl1 = Dish("Salad Bowl 1", level.transform, Counter(-40), Chef, "Apple");
+        Dish bowl2 = Dish("Salad Bowl 2", level.transform, Counter(140), Chef, "Tomato");
         GameObject hint2 = Obj("Salad Bowl 2 Stand Hint", level.transform, Counter(140));
         hint2.SetActive(false);
         Salad.thisLevelDishes = new[] {
@@ -328,10 +347,19 @@ public class Kitchen
         ChopTrack = level.AddComponent<ChoppingIndicatorTrack>();
         ChopTrack.curDish = bowl1;
         ChopTrack.choppingBoard = ChoppingBoard;
-        ChopTrack.choppingBoardAdjustingPoint = Obj("Board Point", level.transform, Counter(150)).transform;
+        ChopTrack.choppingBoardAdjustingPoint = Box("Board Point", level.transform, Counter(-140, 1.2f) - new Vector3(0, 0.05f, 0),
+                                                    new Vector3(0.4f, 0.02f, 0.3f), "Dropable").transform;
         ChopTrack.OrderPlacement = Manager.generalOrderPlacingPositions;
+        // The board and the fruit are this level's: picking them sets the chopping indicators going.
+        ChoppingBoard.transform.parent = Apple.transform.parent = level.transform;
+        ChoppingBoard.OnPicked = new UnityEvent();
+        ChoppingBoard.OnPicked.AddListener(ChopTrack.ChoppingBoardCall);
+        Apple.OnPicked = new UnityEvent();
+        Apple.OnPicked.AddListener(ChopTrack.ChoppingElementCheck);
         bowl1.Recipee[0].OnIngredientAdd = new UnityEvent();
         bowl1.Recipee[0].OnIngredientAdd.AddListener(ChopTrack.StartOnFinalDishPickable);
+        ShowsItself(bowl1, 0, "Salad Apple");
+        ShowsItself(bowl2, 0, "Salad Tomato");
         level.SetActive(false);
         return level;
     }
@@ -346,7 +374,7 @@ public class Kitchen
 
         Dough = Ingredient("Dough", 160);
         Dough.transform.parent = level.transform;
-        Pizza = Box("Pizza", level.transform, Counter(-40), new Vector3(0.3f, 0.05f, 0.3f), "Pickable", Camera1, true);
+        Pizza = Box("Pizza", level.transform, PizzaPlace, new Vector3(0.3f, 0.05f, 0.3f), "Pickable", Camera1, true);
         Pizza.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.05f, 0.3f);
         foreach (BoxCollider c in Pizza.GetComponents<BoxCollider>()) c.enabled = false;
         var pan = Pizza.AddComponent<Pickable>();
@@ -357,10 +385,12 @@ public class Kitchen
         Level2.thisLvlDish = Dish("Pizza Pan", Pizza.transform, Vector3.zero, Chef, "Dough");
         Level2.thisLvlDish.indicatorOn = true;
         Level2.thisLvlDish.Recipee[0].Guidence = "Place The Dough In The Pizza Pan";
+        ShowsItself(Level2.thisLvlDish, 0, "Pizza Dough");
         Level2.pizaSauce = Obj("Pizza Sauce", Pizza.transform, Vector3.zero).transform;
         Level2.ketchUp = Obj("Ketch Up", Pizza.transform, Vector3.zero).transform;
         Level2.pizaSauce.localScale = Level2.ketchUp.localScale = new Vector3(1, 1, 0.1f);
-        BakedPizza = Obj("Baked Pizza", level.transform, Counter(-80, 1f));
+        BakedPizza = Box("Baked Pizza", level.transform, Counter(-80, 1f), new Vector3(0.3f, 0.05f, 0.3f), "Pickable", Camera1);
+        BakedPizza.AddComponent<Pickable>().holdChildIndex = 1;
         BakedPizza.SetActive(false);
         Level2.BakedPizza = BakedPizza;
 
@@ -401,7 +431,7 @@ public class Kitchen
         SaucingSpot = Spot("Saucing Spot", new Vector3(0, 0, -2), ui, true);
         SaucingSpot.OnStartAction.AddListener(Saucing.SuacingCall);
         SaucingSpot.OnEndAction.AddListener(Saucing.EndSaucing);
-        SpreadingSpot = Spot("Spreading Spot", new Vector3(1.5f, 0, -2), ui, false);
+        SpreadingSpot = Spot("Spreading Spot", new Vector3(-1.2f, 0, -2), ui, false);
         SpreadingSpot.OnStartAction.AddListener(Spreading.SpreadIngredients);
         SpreadingSpot.OnEndAction.AddListener(Spreading.EndSpreading);
         Level2.saucingPositionParticles = SaucingSpot;

@@ -36,7 +36,7 @@ public class HandsTests
 
         // A full hand looks only for drop spots.
         Player.Pick(k, false, k.Knife.transform);
-        Player.Aim(k, cross, k.Apple.transform.position);
+        Player.Aim(k, cross, k.Tomato.transform.position);
         Assert.False(cross.PickBtn.gameObject.activeSelf);
         Player.Aim(k, cross, k.TableSpot.position);
         Assert.Equal(cross.DropableClr, cross.crossHair.color);
@@ -55,10 +55,10 @@ public class HandsTests
         Assert.Same(k.Chef.pickingHand, k.Knife.transform.parent);
         Assert.Same(k.Knife, k.Chef.curPicked);
 
-        Player.Pick(k, true, k.Apple.transform);
-        Assert.Same(k.Apple, k.Chef.leftCurPicked);
-        Assert.Same(k.Chef.leftPickingHand, k.Apple.transform.parent);
-        Assert.True(Vector3.Distance(k.Apple.transform.position, k.Chef.leftInhandObjects[0].position) < 0.02f);
+        Player.Pick(k, true, k.Tomato.transform);
+        Assert.Same(k.Tomato, k.Chef.leftCurPicked);
+        Assert.Same(k.Chef.leftPickingHand, k.Tomato.transform.parent);
+        Assert.True(Vector3.Distance(k.Tomato.transform.position, k.Chef.leftInhandObjects[0].position) < 0.02f);
         Assert.Same(k.LeftCross.DropSpr, k.LeftCross.PickBtnImg.sprite);
 
         Player.Drop(k, false, k.TableSpot);
@@ -83,11 +83,13 @@ public class HandsTests
         Assert.True(Engine.RunUntil(() => k.Chef.rightHandRWeight > 0.85f, 4));
         Assert.True(Engine.RunUntil(() => k.Burner.Fire.activeSelf, 6));
         Assert.True(Quaternion.Angle(k.Burner.transform.localRotation, Quaternion.Euler(90, -180, 0)) < 0.2f);
-        Assert.True(Engine.RunUntil(() => k.Chef.rightStickTarget == null, 8));
         Assert.True(Engine.RunUntil(() => k.Chef.transform.localPosition == stand, 4), "the lean ends");
 
-        // The left hand reaches and leans by its own range, even with the right hand full.
+        // A pick right after, while the hand still comes back from the knob, reaches its item.
+        Assert.True(k.Chef.rightHandPWeight > 0.1f);
         Player.Pick(k, false, k.Knife.transform);
+
+        // The left hand reaches and leans by its own range, even with the right hand full.
         Player.Aim(k, k.LeftCross, k.Burner.transform.position);
         k.LeftCross.BrnrBtnCall();
         Assert.True(Engine.RunUntil(() => Vector3.Distance(k.Chef.transform.localPosition, stand) > 0.3f, 3), "leans");
@@ -97,7 +99,7 @@ public class HandsTests
 
         // The hand comes back from the knob, so the next pick reaches its item.
         Assert.True(Engine.RunUntil(() => k.Chef.leftStickTarget == null && k.Chef.transform.localPosition == stand, 8));
-        Player.Touch(k, true, k.Apple.transform);
+        Player.Touch(k, true, k.Tomato.transform);
         Assert.True(Engine.RunUntil(() => Vector3.Distance(k.Chef.transform.localPosition, stand) > 0.3f, 3), "leans");
         Assert.True(Engine.RunUntil(() => k.Chef.leftHandOccupied, 6));
         Assert.Empty(Engine.Errors);

@@ -7,7 +7,8 @@ public class KitchenWorkTests
     [Fact]
     public void ChoppingAFruitMakesAPickableBunch()
     {
-        Kitchen k = Player.Kitchen();
+        Kitchen k = Player.Kitchen(1);
+        Scene.Level(k);
         k.Choping.StartChopingCall();
         Assert.Equal("Pick Up Something In Your Left Hand To Chop", Scene.Warning);
         Player.Pick(k, true, k.Apple.transform);
@@ -33,7 +34,8 @@ public class KitchenWorkTests
         }
         Assert.False(k.Choping.chopping);
         Assert.False(k.Chef.leftHandOccupied);
-        Engine.Run(1);
+        // The knife goes down while the hands still come back from the board.
+        Player.Drop(k, false, k.TableSpot);
         Assert.Equal(4, fruit.ChoppedPieces.transform.childCount);
         Assert.Equal("Chopped Apple", fruit.ChoppedPieces.name);
         Assert.Equal("Place Chopped Apple In Plate", Dialogue.DLG.curDlg);
@@ -59,6 +61,13 @@ public class KitchenWorkTests
 
         Player.Pick(k, false, k.SauceBottle.transform);
         k.Saucing.SuacingCall();
+        Engine.Run(0.5f);
+        k.Saucing.EndSaucing();
+        Engine.Run(4);
+        Assert.False(sauce.Pouring);
+        Assert.Equal(2f, sauce.Quantity);
+
+        k.Saucing.SuacingCall();
         Engine.Step();
         Assert.False(sauce.Pouring);
         Assert.True(Engine.RunUntil(() => sauce.Pouring, 5));
@@ -67,9 +76,13 @@ public class KitchenWorkTests
         Vector3 poured = k.Level2.pizaSauce.localScale;
         Assert.True(poured.z > 1f && poured.x > 1f, "grows and levels out: " + poured);
         k.Saucing.EndSaucing();
-        Engine.Run(1);
+        k.Saucing.SuacingCall();
+        Assert.True(Engine.RunUntil(() => sauce.Pouring, 5), "pours again at once");
+        k.Saucing.EndSaucing();
+        float depth = k.Level2.pizaSauce.localScale.z;
+        Player.Drop(k, false, k.TableSpot);
         Assert.False(sauce.Pouring || sauce.StreamParticles.activeSelf);
-        Assert.True(k.Level2.pizaSauce.localScale.z < poured.z + 0.05f);
+        Assert.True(k.Level2.pizaSauce.localScale.z <= depth);
 
         Player.Pick(k, true, k.KetchUpBottle.transform);
         k.Saucing.SuacingCall();
@@ -89,14 +102,22 @@ public class KitchenWorkTests
         Scene.Level(k);
         Player.Pick(k, true, k.Onion.transform);
         k.Spreading.SpreadIngredients();
+        Engine.Run(0.3f);
+        k.Spreading.EndSpreading();
+        Engine.Run(2);
+        Assert.Equal(0, Scene.Count("Onion Piece(Clone)"));
+        k.Spreading.SpreadIngredients();
         Assert.True(Engine.RunUntil(() => k.Level2.onion.spreadedOnce, 5));
         Assert.Equal(1, Scene.Count("Onion Piece(Clone)"));
         Assert.True(k.Spreading.LeftIkPos.GetComponent<Animator>().enabled);
         Engine.Run(1.1f);
         Assert.Equal(3, Scene.Count("Onion Piece(Clone)"));
         k.Spreading.EndSpreading();
+        k.Spreading.SpreadIngredients();
+        Assert.True(Engine.RunUntil(() => Scene.Count("Onion Piece(Clone)") == 4, 3), "spreads again at once");
+        k.Spreading.EndSpreading();
         Engine.Run(1.5f);
-        Assert.Equal(3, Scene.Count("Onion Piece(Clone)"));
+        Assert.Equal(4, Scene.Count("Onion Piece(Clone)"));
         Assert.Null(k.Chef.leftStickTarget);
         Assert.Empty(Engine.Errors);
     }
@@ -117,10 +138,12 @@ public class KitchenWorkTests
         Player.Pick(k, false, k.Tomato.transform);
         Player.Pick(k, true, k.Bread.transform);
         Assert.Contains(breadHint.transform, k.Indicators.targets);
+        Assert.Equal(0, plate.curNumIng);
         Player.Drop(k, true, breadHint.transform);
         Assert.Equal(1, plate.curNumIng);
+        Assert.Equal(0, k.Sandwich1.curNumIng);
         Assert.False(breadHint.activeSelf);
-        Assert.True(Vector3.Distance(k.Bread.transform.position, breadHint.transform.position) < 0.35f);
+        Assert.True(Vector3.Distance(k.Bread.transform.position, breadHint.transform.position) < 0.01f);
         Assert.True(tomatoHint.activeSelf);
         Assert.Equal("Dropable", tomatoHint.tag);
         Assert.Equal("Put The Tomato On The Bread", Dialogue.DLG.curDlg);
@@ -145,7 +168,7 @@ public class KitchenWorkTests
             Scene.Put(item, k.Oven.transform.position);
             return bake;
         }
-        BakeObject quick = Bakeable(k.Tomato, 3, 1), slow = Bakeable(k.Bread, 6, 1), other = Bakeable(k.Apple, 1, 2);
+        BakeObject quick = Bakeable(k.Tomato, 3, 1), slow = Bakeable(k.Bread, 6, 1), other = Bakeable(k.Knife, 1, 2);
         k.OvenDoor.TweenPlayForward();
         k.OvenDoor.TweenPlayReverse();
         Engine.Run(2.9f);
@@ -161,9 +184,16 @@ public class KitchenWorkTests
         k.OvenDoor.TweenPlayReverse();
         Engine.Run(1);
         k.OvenDoor.TweenPlayForward();
-        Engine.Run(2);
+        Engine.Run(0.5f);
         Assert.False(slow.Baked);
         Assert.Equal(2f, slow.bakingTime, 1);
+
+        // Closed again, it bakes what is left, whatever timer the opened bake had.
+        k.OvenDoor.TweenPlayReverse();
+        Engine.Run(1.8f);
+        Assert.False(slow.Baked);
+        Engine.Run(0.3f);
+        Assert.True(slow.Baked);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,19 +8,25 @@ public class LevelTests
     static string Line => Dialogue.DLG.curDlg;
 
     [Fact]
-    public void ThePizzaLevelGoesFromDoughToTheBakedPizza()
+    public void ThePizzaLevelGoesFromDoughToTheServedPizza()
     {
         Kitchen k = Player.Kitchen();
         Scene.Level(k);
         Level2Manager level = k.Level2;
         Assert.Contains(level.levelStartIndicator, k.Indicators.targets);
         Player.Pick(k, false, k.Dough.transform);
+        Player.Walk(k, k.SaucingSpot.transform.position);
         Player.Drop(k, false, level.thisLvlDish.Recipee[0].Hint.transform);
         Engine.Step();
         Assert.Equal("Pick Up Orange Pizza Sauce Bottle & Put Pizza Sauce On Dough", Line);
         Assert.Same(k.SauceBottle.transform, k.Indicators.targets[0]);
+        // The pan shows the dough itself, so it goes where the pan goes.
+        Assert.False(k.Dough.gameObject.activeSelf);
+        Assert.Equal(1, Scene.Count("Pizza Dough"));
 
-        // Takes the item to the spot and works there until the level says the next line.
+        bool Over(Transform t) =>
+            Math.Abs(t.position.x - k.Pizza.transform.position.x) < 0.15f && Math.Abs(t.position.z - k.Pizza.transform.position.z) < 0.15f;
+        // Takes the item to the spot and works there, over the pizza, until the level says the next line.
         void Work(PlaceNHold spot, bool left, Pickable item, string next)
         {
             Player.Walk(k, Vector3.zero);
@@ -27,6 +34,7 @@ public class LevelTests
             Player.Walk(k, spot.transform.position);
             spot.TriggerStartAction();
             Assert.True(Engine.RunUntil(() => Line == next, 10), next);
+            Assert.True(Over(item.transform), item.name + " over the pizza");
             spot.TriggerEndAction();
         }
         Work(k.SaucingSpot, false, k.SauceBottle, "Pick Up Red Ketch Up Bottle & Add Ketch Up In Pizza");
@@ -41,9 +49,12 @@ public class LevelTests
 
         Work(k.SpreadingSpot, false, k.Chicken, "Pick Up Onion & Add In Pizza");
         Work(k.SpreadingSpot, true, k.Onion, "All Ingredients Are Added. Now Pick Up Pizza Pan & Put It For Baking.");
+        Assert.All(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("Piece(Clone)")), p => Assert.True(Over(p)));
         Player.Walk(k, Vector3.zero);
         Player.Drop(k, false, k.TableSpot, new Vector3(0.1f, 0, 0));
-        Player.Pick(k, false, k.Pizza.transform, new Vector3(0, 0, 0.12f));
+        Player.Walk(k, k.SaucingSpot.transform.position);
+        Player.Pick(k, false, k.Pizza.transform);
+        Player.Walk(k, Vector3.zero);
 
         Player.Aim(k, k.LeftCross, k.OvenDoor.transform.position + new Vector3(0, 0.1f, 0));
         k.LeftCross.FridgeBtnCall();
@@ -60,19 +71,32 @@ public class LevelTests
         Assert.False(k.Pizza.activeSelf);
         Engine.Run(1.1f);
         Assert.True(k.Manager.OrderPlace.activeSelf);
+
+        // Served: out of the opened oven to the table that ordered.
+        Player.Aim(k, k.LeftCross, k.OvenDoor.transform.position + new Vector3(0, 0.1f, 0));
+        k.LeftCross.FridgeBtnCall();
+        Engine.Run(3);
+        Player.Pick(k, false, k.BakedPizza.transform);
+        Transform table = Player.Serve(k, false);
+        Assert.True(Vector3.Distance(k.BakedPizza.transform.position, table.position) < 0.35f);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
-    public void TheSaladLevelMakesEachPreparedDishPickable()
+    public void TheSaladLevelMakesEachPreparedDishPickableAndServed()
     {
         Kitchen k = Player.Kitchen(1);
         Scene.Level(k);
         Assert.Contains(k.Salad.SaladPlateStands, k.Indicators.targets);
         DishesInfo first = k.Salad.thisLevelDishes[0], second = k.Salad.thisLevelDishes[1];
-        Player.Pick(k, false, k.Tomato.transform);
-        Player.Drop(k, false, first.Dish.Recipee[0].Hint.transform);
+        Player.Chop(k);
+        Transform bunch = k.Apple.GetComponent<FruitInfo>().ChoppedPieces.transform;
+        Player.Pick(k, true, bunch);
+        Player.Drop(k, true, first.Dish.Recipee[0].Hint.transform);
         Engine.Step();
+        // The bowl shows the chopped fruit itself, so it goes where the bowl goes.
+        Assert.False(bunch.gameObject.activeSelf);
+        Assert.Equal(1, Scene.Count("Salad Apple"));
         Assert.NotNull(first.Dish.GetComponent<Pickable>());
         Assert.Equal("Pickable", first.Dish.tag);
         Assert.Equal(0, first.Dish.gameObject.layer);
@@ -80,12 +104,16 @@ public class LevelTests
         Player.Pick(k, true, first.Dish.transform);
         Assert.True(second.dishHint.activeSelf);
 
-        Player.Pick(k, false, k.Bread.transform);
+        Player.Drop(k, false, k.TableSpot);
+        Player.Pick(k, false, k.Tomato.transform);
         Player.Drop(k, false, second.Dish.Recipee[0].Hint.transform);
         Engine.Step();
         Assert.Same(first.Dish.transform, k.Indicators.targets[0]);
         Assert.Same(second.Dish.transform, k.Indicators.targets[1]);
         Assert.True(k.Manager.customersOrderPlacing.enabled);
+        Engine.Run(1.1f);
+        Transform table = Player.Serve(k, true);
+        Assert.True(Vector3.Distance(first.Dish.transform.position, table.position) < 0.35f);
         Assert.Empty(Engine.Errors);
     }
 
@@ -149,21 +177,17 @@ public class LevelTests
     {
         Kitchen k = Player.Kitchen(1);
         Scene.Level(k);
-        k.ChopTrack.ChoppingElementCheck();
-        k.ChopTrack.ChoppingBoardCall();
+        Player.Pick(k, true, k.ChoppingBoard.transform, new Vector3(0.15f, 0, 0));
+        Assert.Same(k.ChopTrack.choppingBoardAdjustingPoint, k.Indicators.targets.Last());
+        Player.Drop(k, true, k.ChopTrack.choppingBoardAdjustingPoint);
         Player.Chop(k);
         Transform bunch = k.Apple.GetComponent<FruitInfo>().ChoppedPieces.transform;
         Assert.Same(bunch, k.Indicators.targets.Last());
-        Player.Drop(k, false, k.TableSpot);
         Player.Pick(k, true, bunch);
         Assert.Same(k.ChopTrack.curDish.transform, k.Indicators.targets.Last());
-        Player.Pick(k, false, k.ChoppingBoard.transform, new Vector3(0.15f, 0, 0));
-        Assert.Same(k.ChopTrack.choppingBoardAdjustingPoint, k.Indicators.targets.Last());
-        Player.Drop(k, false, k.LeftTableSpot);
-        Player.Pick(k, false, k.Tomato.transform);
-        Player.Drop(k, false, k.ChopTrack.curDish.Recipee[0].Hint.transform);
+        Player.Drop(k, true, k.ChopTrack.curDish.Recipee[0].Hint.transform);
         Engine.Run(1.1f);
-        Player.Pick(k, false, k.ChopTrack.curDish.transform);
+        Player.Pick(k, true, k.ChopTrack.curDish.transform);
         Assert.Same(k.ChopTrack.OrderPlacement, k.Indicators.targets.Last());
         Assert.Empty(Engine.Errors);
     }

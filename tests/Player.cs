@@ -79,6 +79,15 @@ public static class Player
         k.Player.Walk(position);
         Engine.Step();
     }
+
+    /// <summary>Walks up to the table that ordered and puts down what the hand holds on it.</summary>
+    public static Transform Serve(Kitchen k, bool left)
+    {
+        Transform table = k.Manager.OrderPlace.transform.GetChild(1);
+        Walk(k, new Vector3(table.position.x, 0, table.position.z - 0.9f));
+        Drop(k, left, table);
+        return table;
+    }
 }
 
 public static class Scene
