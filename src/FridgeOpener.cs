@@ -58,8 +58,9 @@ public class FridgeOpener : MonoBehaviour
 				myController.StopCoroutine (two);
 			}
 
-			one = myController.StartCoroutine (myController.leftLerpValue (1f, 1, 0.01f));
-			two = myController.StartCoroutine (myController.LerpLeftRWeight (1, 1, 0.01f));
+			// Kept as the chef's handles too, so a pick with this hand stops the reach.
+			one = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (1f, 1, 0.01f));
+			two = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (1, 1, 0.01f));
 			myController.StartCoroutine (myController.LeanForward (true, myController.leftStickTarget, 0));
 
 
@@ -86,9 +87,12 @@ public class FridgeOpener : MonoBehaviour
 			myController.StopCoroutine (one);
 			myController.StopCoroutine (two);
 
-			// Eases the IK weights back to 0 over 2, undoing the reach.
-			one = myController.StartCoroutine (myController.leftLerpValue (0f, 2, 0.01f));
-			two = myController.StartCoroutine (myController.LerpLeftRWeight (0f, 2, 0.01f));
+			// Eases the IK weights back to 0 over 2, undoing the reach, as the chef's handles so the
+			// next reach stops them; a pick that has taken the hand meanwhile keeps it.
+			if (myController.leftHandPLerp == one) {
+				one = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (0f, 2, 0.01f));
+				two = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (0f, 2, 0.01f));
+			}
 
 		} else {
 			if (curObject.FridgeOpened) {
@@ -103,8 +107,8 @@ public class FridgeOpener : MonoBehaviour
 				myController.StopCoroutine (four);
 			}
 
-			three = myController.StartCoroutine (myController.LerpValue (1f, 1, 0.01f));
-			four = myController.StartCoroutine (myController.LerpRightRWeight (1, 1, 0.01f));
+			three = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (1f, 1, 0.01f));
+			four = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (1, 1, 0.01f));
 			myController.StartCoroutine (myController.LeanForward (false, myController.rightStickTarget, 0));
 
 
@@ -128,8 +132,10 @@ public class FridgeOpener : MonoBehaviour
 			myController.StopCoroutine (three);
 			myController.StopCoroutine (four);
 
-			three = myController.StartCoroutine (myController.LerpValue (0f, 2, 0.01f));
-			four = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
+			if (myController.rightHandPLerp == three) {
+				three = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (0f, 2, 0.01f));
+				four = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
+			}
 		}
 		// Clears both stick targets after a second, even the one the other hand may be using.
 		yield return new WaitForSeconds (1);

@@ -129,4 +129,25 @@ public class HandsTests
         Assert.True(Quaternion.Angle(door.FridgeDoorTween.transform.localRotation, Quaternion.identity) < 1);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void APickWithTheHandThatJustWorkedADoorHoldsTheItem()
+    {
+        Kitchen k = Player.Kitchen();
+        OpenningObjectInfo door = k.OvenDoor.Info;
+        Player.Aim(k, k.RightCross, k.OvenDoor.transform.position + new Vector3(0, 0.1f, 0));
+        k.RightCross.FridgeBtnCall();
+        // At once, while the hand still reaches for the door.
+        Player.Pick(k, false, k.Knife.transform);
+        Assert.True(door.FridgeOpened);
+
+        Player.Aim(k, k.LeftCross, door.ClosingTagObject.transform.position);
+        k.LeftCross.FridgeBtnCall();
+        // A few seconds later, while the hand comes back from the door.
+        Engine.Run(3);
+        Assert.False(door.FridgeOpened);
+        Player.Pick(k, true, k.Tomato.transform);
+        Assert.Same(k.Tomato, k.Chef.leftCurPicked);
+        Assert.Empty(Engine.Errors);
+    }
 }
