@@ -206,6 +206,8 @@ namespace UnityEngine
 
         static void Forget(Component c)
         {
+            // OnDestroy reaches the behaviours that woke, as in Unity.
+            if (c is MonoBehaviour woke && woke.awoken) Send(woke, "OnDestroy");
             c.destroyed = true;
             if (c is MonoBehaviour mb)
             {

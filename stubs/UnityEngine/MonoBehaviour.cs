@@ -66,10 +66,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 
-        /// <summary>A coroutine that waits on a stopped one stays waiting, as in Unity.</summary>
+        /// <summary>A coroutine that waits on a stopped one stays waiting, and a null routine
+        /// throws, as in Unity.</summary>
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null && !routine.done) routine.done = routine.stopped = true;
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (!routine.done) routine.done = routine.stopped = true;
         }
 
         /// <summary>Stops the coroutines running now; those started after the call keep running.</summary>
