@@ -222,7 +222,7 @@ public class Choping : MonoBehaviour
         transform.parent = OrgParent;
         Cameras[0].parent = transform;
         Cameras[1].parent = transform;
-        fpsController.HoldCameraPosition(true);
+        fpsController.HoldCameraPosition(false);
     }
 
     /// <summary>

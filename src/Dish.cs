@@ -82,9 +82,9 @@ public class Dish : MonoBehaviour
 			}
 
 
-			// The hand watchers only exist when indicatorOn, and they belong to the step just
-			// finished.
-			if (indicatorOn) {
+			// The hand watchers only exist when indicatorOn and a step with a hint has started
+			// them, and they belong to the step just finished.
+			if (indicatorOn && leftHandCheck != null) {
 				StopCoroutine (leftHandCheck);
 				StopCoroutine (rightHandCheck);
 			}

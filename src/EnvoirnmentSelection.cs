@@ -80,12 +80,18 @@ public class EnvoirnmentSelection : MonoBehaviour
 
 	public void WatchVideoToUnlockLevel ()
 	{
-		// The handler is added only when a video is shown, and UnlockNextLevel removes it, so each
-		// watch unlocks one level.
+		// The handler is added once, only when a video is shown, and UnlockNextLevel or leaving the
+		// screen removes it, so each watch unlocks one level.
 		if (ConsoliAds.Instance.IsRewardedVideoAvailable (0)) {
 			ConsoliAds.Instance.ShowRewardedVideo (0);
+			ConsoliAds.onRewardedVideoAdCompletedEvent -= UnlockNextLevel;
 			ConsoliAds.onRewardedVideoAdCompletedEvent += UnlockNextLevel;
 		}
+	}
+
+	void OnDestroy ()
+	{
+		ConsoliAds.onRewardedVideoAdCompletedEvent -= UnlockNextLevel;
 	}
 
 	public void UnlockNextLevel ()

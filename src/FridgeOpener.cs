@@ -33,7 +33,9 @@ public class FridgeOpener : MonoBehaviour
 		// The hit collider must have an OpenningObject on it or above it.
 		curObjectOpenning = hit.collider.GetComponentInParent<OpenningObject> ();
 		curObject = curObjectOpenning.Info;
-		StartCoroutine (FridgeOpening (left));
+		// The door goes with this opening, so a door that the other hand works meanwhile does not
+		// take its place.
+		StartCoroutine (FridgeOpening (left, curObjectOpenning, curObject));
 	}
 
 	/// <summary>
@@ -41,7 +43,7 @@ public class FridgeOpener : MonoBehaviour
 	/// Should work for all the other open-able doors also!
 	/// </summary>
 	/// <param name="left">If set to <c>true</c> left.</param>
-	IEnumerator FridgeOpening (bool left)
+	IEnumerator FridgeOpening (bool left, OpenningObject curObjectOpenning, OpenningObjectInfo curObject)
 	{
 		// Closing reaches for ClosingIkPos, opening for IKPos.
 		if (left) {
@@ -137,9 +139,12 @@ public class FridgeOpener : MonoBehaviour
 				four = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
 			}
 		}
-		// Clears both stick targets after a second, even the one the other hand may be using.
+		// Clears this hand's stick target after a second; the other hand may still be reaching.
 		yield return new WaitForSeconds (1);
-		myController.leftStickTarget = null;
-		myController.rightStickTarget = null;
+		if (left) {
+			myController.leftStickTarget = null;
+		} else {
+			myController.rightStickTarget = null;
+		}
 	}
 }

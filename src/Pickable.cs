@@ -109,6 +109,8 @@ public class Pickable : MonoBehaviour
 
     public void DropMe()
     {
+        // The moves toward the hand end with the drop.
+        StopAllCoroutines();
         transform.parent = orgParent;
 
         GeneralMethods.ChangeLayer(gameObject, "Camera1", true);
@@ -134,6 +136,7 @@ public class Pickable : MonoBehaviour
     /// </summary>
     public void DropMe(float destroyTime)
     {
+        StopAllCoroutines();
         transform.parent = orgParent;
         GeneralMethods.ChangeLayer(gameObject, "Camera1", true);
         RightGoingToPick = false;

@@ -69,6 +69,15 @@ public class HandsTests
         Player.Drop(k, true, k.LeftTableSpot);
         Assert.Null(k.Chef.leftCurPicked);
         Assert.False(k.Chef.leftHandOccupied);
+
+        // Put down at once after the pick, while it still turns into the hand, the bread lies still.
+        Player.Touch(k, false, k.Bread.transform);
+        Assert.True(Engine.RunUntil(() => k.Chef.rightHandOccupied, 6));
+        Player.Touch(k, false, k.TableSpot);
+        Assert.True(Engine.RunUntil(() => k.Bread.CompareTag("Pickable"), 6));
+        Quaternion lies = k.Bread.transform.rotation;
+        Engine.Run(2);
+        Assert.True(Quaternion.Angle(lies, k.Bread.transform.rotation) < 0.01f);
         Assert.Empty(Engine.Errors);
     }
 
@@ -127,6 +136,16 @@ public class HandsTests
         Assert.Equal("Untagged", door.ClosingTagObject.tag);
         Engine.Run(2);
         Assert.True(Quaternion.Angle(door.FridgeDoorTween.transform.localRotation, Quaternion.identity) < 1);
+
+        // A cupboard door across the counter, opened by the left hand while the right opens the oven.
+        OpenningObject cupboard = Object.Instantiate(k.OvenDoor, new Vector3(0.74f, 1, 0.13f), Quaternion.Euler(0, 80, 0));
+        cupboard.OnOpen = cupboard.OnClose = null;
+        Player.Aim(k, k.RightCross, k.OvenDoor.transform.position + new Vector3(0, 0.1f, 0));
+        k.RightCross.FridgeBtnCall();
+        Player.Aim(k, k.LeftCross, cupboard.transform.position + new Vector3(0, 0.1f, 0));
+        k.LeftCross.FridgeBtnCall();
+        Engine.Run(2);
+        Assert.True(door.FridgeOpened && cupboard.Info.FridgeOpened);
         Assert.Empty(Engine.Errors);
     }
 

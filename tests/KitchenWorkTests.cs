@@ -33,6 +33,7 @@ public class KitchenWorkTests
             Assert.Equal(1f - 0.25f * slices, k.Apple.transform.localScale.z, 3);
         }
         Assert.False(k.Choping.chopping);
+        Assert.False(k.Player.cameraHeld, "the camera is let go");
         Assert.False(k.Chef.leftHandOccupied);
         // The knife goes down while the hands still come back from the board.
         Player.Drop(k, false, k.TableSpot);
@@ -153,6 +154,17 @@ public class KitchenWorkTests
         Player.Drop(k, false, tomatoHint.transform);
         Assert.True(plate.recipePrepared);
         Assert.Equal(new[] { "Bread", "Tomato" }, plate.addedIngs.Select(i => i.name));
+
+        // A dish whose first step has no hint, so no hand watchers, still takes its ingredient.
+        var bowl = new GameObject("Bowl");
+        bowl.transform.position = new Vector3(3, 1, 3);
+        bowl.AddComponent<BoxCollider>().isTrigger = true;
+        Dish dish = bowl.AddComponent<Dish>();
+        dish.chef = k.Chef;
+        dish.indicatorOn = true;
+        dish.Recipee = new[] { new RequiredIngredients { RecipeIng = "Tomato" } };
+        Scene.Put(k.Tomato, bowl.transform.position);
+        Assert.True(dish.recipePrepared);
         Assert.Empty(Engine.Errors);
     }
 

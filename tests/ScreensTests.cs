@@ -67,16 +67,22 @@ public class ScreensTests
     public void LevelSelectionUnlocksByVideoTogglesSoundGoesBackAndPlays()
     {
         EnvoirnmentSelection s = Selection(2, 1, 0);
-        AudioSource source = s.GetComponent<AudioSource>();
         void Watch(bool available, int completed, string locks)
         {
             ConsoliAds.Instance.rewardedVideoAvailable = available;
+            // Tapped twice, the video still unlocks one level.
+            s.WatchVideoToUnlockLevel();
             s.WatchVideoToUnlockLevel();
             ConsoliAds.Instance.FinishVideo();
             Assert.Equal(completed, PlayerPrefs.GetInt("CompletedLevels"));
             Assert.Equal(locks, Locks(s));
         }
         Watch(false, 2, "-i-iLxLx");
+        // A screen left while its video plays unlocks nothing when a later video ends.
+        ConsoliAds.Instance.rewardedVideoAvailable = true;
+        s.WatchVideoToUnlockLevel();
+        s = Selection(2, 1, 0);
+        AudioSource source = s.GetComponent<AudioSource>();
         Watch(true, 3, "-i-i-iLx");
         Watch(true, 4, "-i-i-i-i");
         Watch(true, 4, "-i-i-i-i");
