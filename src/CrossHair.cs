@@ -65,9 +65,9 @@ public class CrossHair : MonoBehaviour
 		// so it can differ from the ray actually cast below.
 		Debug.DrawRay (mainCam.ScreenPointToRay (screenRaycastPosition).origin, mainCam.ScreenPointToRay (new Vector3 (Screen.width / 2, Screen.height / 2, 0f)).direction * controller.rightHandRange, drawRayColor);
 
-		// Looking down past 55 degrees of pitch stretches the reach from 1.5 to 2 units; both
-		// hands share controller.rightHandRange.
-		if (mainCam.transform.localEulerAngles.x > 55f) {
+		// Looking down past 55 degrees of pitch stretches the reach from 1.5 to 2 units; looking up
+		// (a pitch near 360) does not. Both hands share controller.rightHandRange.
+		if (mainCam.transform.localEulerAngles.x > 55f && mainCam.transform.localEulerAngles.x < 180f) {
 			controller.rightHandRange = 2f;
 		} else {
 			controller.rightHandRange = 1.5f;
@@ -88,16 +88,22 @@ public class CrossHair : MonoBehaviour
 					drawRayColor = PickableClr;
 					curAimmingObj.text = hit.collider.name;
 					PickBtn.gameObject.SetActive (true);
+					BrnrBtn.SetActive (false);
+					FridgeBtn.SetActive (false);
 				} else if (hit.collider.tag == "Burner") {
 					crossHair.color = PickableClr;
 					drawRayColor = PickableClr;
 					curAimmingObj.text = hit.collider.name;
 					BrnrBtn.SetActive (true);
+					PickBtn.gameObject.SetActive (false);
+					FridgeBtn.SetActive (false);
 				} else if (hit.collider.tag == "Fridge") {
 					crossHair.color = PickableClr;
 					drawRayColor = PickableClr;
 					curAimmingObj.text = hit.collider.name;
 					FridgeBtn.SetActive (true);
+					PickBtn.gameObject.SetActive (false);
+					BrnrBtn.SetActive (false);
 				} else {
 					drawRayColor = new Color (1f, 0.922f, 0.016f, 1f);
 					crossHair.color = NormalClr;

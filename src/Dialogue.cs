@@ -21,6 +21,7 @@ public class Dialogue : MonoBehaviour
 
 	public void UpdateDlg ()
 	{
+		StopAllCoroutines ();
 		StartCoroutine (WriteDlg (curDlg));
 	}
 

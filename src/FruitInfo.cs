@@ -20,6 +20,7 @@ public class FruitInfo : MonoBehaviour
   public GameObject ChoppedObjectInPlayerLeftHand;
   public GameObject ChoppedObjectInPlayerRightHand;
   private Pickable pickable;
+  private GameObject firstSlice;
 
   //----------------------------------------------//
 
@@ -45,10 +46,10 @@ public class FruitInfo : MonoBehaviour
     {
       GameObject currentSlice;
       // The first slice is spawned unparented and is parented after 1.2 s, once the container has
-      // been moved onto it. Later slices are parented at once.
-      if (ChoppedPieces.transform.childCount == 0)
+      // been moved onto it. Later slices are parented at once, even within those 1.2 s.
+      if (ChoppedPieces.transform.childCount == 0 && firstSlice == null)
       {
-        currentSlice = Instantiate(Slice, sliceTrans.position, sliceTrans.rotation , null);
+        currentSlice = firstSlice = Instantiate(Slice, sliceTrans.position, sliceTrans.rotation , null);
         StartCoroutine(FirstChildParenting(1.2f , currentSlice));
       }
       else

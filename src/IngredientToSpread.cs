@@ -19,6 +19,8 @@ public class IngredientToSpread : MonoBehaviour {
   //-------------------------------//
 
   public void Spread(bool status){
+    // A loop still waiting out its delay ends here, so a quick restart runs only one.
+    StopAllCoroutines();
     spreading = status;
     if(spreading)
       StartCoroutine(SpreadingProcess());

@@ -51,6 +51,10 @@ public class Oven : MonoBehaviour
             var x = collider.GetComponent<BakeObject>();
             BakingObject.Remove(x);
         }
+        // Its stored parent goes with it, so the others keep theirs by index.
+        int index = ObjectsToMoveWithGrill.IndexOf(collider.transform);
+        if (index >= 0 && index < OrgParents.Count)
+            OrgParents.RemoveAt(index);
         ObjectsToMoveWithGrill.Remove(collider.transform);
     }
 

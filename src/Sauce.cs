@@ -14,6 +14,7 @@ public class Sauce : MonoBehaviour
     public Transform SauceObject;
     public Color SauceColor;
     bool leveling;
+    Coroutine processing;
     // Use this for initialization
     void Start()
     {
@@ -21,7 +22,7 @@ public class Sauce : MonoBehaviour
     }
 
     /// <summary>
-    /// Turning pouring on starts a new processing loop each time it is called.
+    /// Turning pouring on starts a new processing loop in place of any running one.
     /// </summary>
     public void PourSauce(bool status)
     {
@@ -29,7 +30,9 @@ public class Sauce : MonoBehaviour
         if (Pouring)
         {
             StreamParticles.SetActive(true);
-            StartCoroutine(PourSauceProcessing());
+            if (processing != null)
+                StopCoroutine(processing);
+            processing = StartCoroutine(PourSauceProcessing());
         }
         else
         {
