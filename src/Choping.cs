@@ -43,8 +43,8 @@ public class Choping : MonoBehaviour
     public AudioSource source;
     public AudioClip peelingClip;
 
-    Coroutine one;
-    Coroutine two, three, four;
+    Coroutine rightHandPLerp;
+    Coroutine leftHandPLerp, rightHandRLerp, leftHandRLerp;
     // Start is called before the first frame update
     void Start()
     {
@@ -98,10 +98,10 @@ public class Choping : MonoBehaviour
 
         // Lerps run on the ChefController so that Choping's StopAllCoroutines below does not
         // cancel them.
-        one = myController.StartCoroutine(myController.LerpValue(1, 1f, 0.01f));
-        two = myController.StartCoroutine(myController.leftLerpValue(1, 1f, 0.01f));
-        three = myController.StartCoroutine(myController.LerpRightRWeight(1, 1f, 0.01f));
-        four = myController.StartCoroutine(myController.LerpLeftRWeight(1, 1f, 0.01f));
+        rightHandPLerp = myController.StartCoroutine(myController.LerpValue(1, 1f, 0.01f));
+        leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(1, 1f, 0.01f));
+        rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(1, 1f, 0.01f));
+        leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(1, 1f, 0.01f));
 
         chopping = true;
         leftCrossHair.SetActive(false);
@@ -140,10 +140,10 @@ public class Choping : MonoBehaviour
     public void EndChoping () {
         Invoke("NullifyIK", 2);
         // Throws if chopping never started, since these handles would still be null.
-        myController.StopCoroutine(one);
-        myController.StopCoroutine(two);
-        myController.StopCoroutine(three);
-        myController.StopCoroutine(four);
+        myController.StopCoroutine(rightHandPLerp);
+        myController.StopCoroutine(leftHandPLerp);
+        myController.StopCoroutine(rightHandRLerp);
+        myController.StopCoroutine(leftHandRLerp);
 
         // Kept as the chef's handles, so the next reach or drop stops these return lerps.
         myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 2, 0.01f));

@@ -17,10 +17,10 @@ public class FridgeOpener : MonoBehaviour
 	public ChefController myController;
 	OpenningObject curObjectOpenning;
 	OpenningObjectInfo curObject;
-	Coroutine one;
-	Coroutine two;
-	Coroutine three;
-	Coroutine four;
+	Coroutine leftHandPLerp;
+	Coroutine leftHandRLerp;
+	Coroutine rightHandPLerp;
+	Coroutine rightHandRLerp;
 
 	// Use this for initialization
 	void Start ()
@@ -55,14 +55,14 @@ public class FridgeOpener : MonoBehaviour
 
 			// Stops the previous reach on this hand so two lerps never fight over the same
 			// weights.
-			if (one != null) {
-				myController.StopCoroutine (one);
-				myController.StopCoroutine (two);
+			if (leftHandPLerp != null) {
+				myController.StopCoroutine (leftHandPLerp);
+				myController.StopCoroutine (leftHandRLerp);
 			}
 
 			// Kept as the chef's handles too, so a pick with this hand stops the reach.
-			one = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (1f, 1, 0.01f));
-			two = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (1, 1, 0.01f));
+			leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (1f, 1, 0.01f));
+			leftHandRLerp = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (1, 1, 0.01f));
 			myController.StartCoroutine (myController.LeanForward (true, myController.leftStickTarget, 0));
 
 
@@ -86,14 +86,14 @@ public class FridgeOpener : MonoBehaviour
 				}
 
 			}
-			myController.StopCoroutine (one);
-			myController.StopCoroutine (two);
+			myController.StopCoroutine (leftHandPLerp);
+			myController.StopCoroutine (leftHandRLerp);
 
 			// Eases the IK weights back to 0 over 2, undoing the reach, as the chef's handles so the
 			// next reach stops them; a pick that has taken the hand meanwhile keeps it.
-			if (myController.leftHandPLerp == one) {
-				one = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (0f, 2, 0.01f));
-				two = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (0f, 2, 0.01f));
+			if (myController.leftHandPLerp == leftHandPLerp) {
+				leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (0f, 2, 0.01f));
+				leftHandRLerp = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (0f, 2, 0.01f));
 			}
 
 		} else {
@@ -104,13 +104,13 @@ public class FridgeOpener : MonoBehaviour
 				myController.rightStickTarget = curObject.IKPos;
 			}
 
-			if (three != null) {
-				myController.StopCoroutine (three);
-				myController.StopCoroutine (four);
+			if (rightHandPLerp != null) {
+				myController.StopCoroutine (rightHandPLerp);
+				myController.StopCoroutine (rightHandRLerp);
 			}
 
-			three = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (1f, 1, 0.01f));
-			four = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (1, 1, 0.01f));
+			rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (1f, 1, 0.01f));
+			rightHandRLerp = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (1, 1, 0.01f));
 			myController.StartCoroutine (myController.LeanForward (false, myController.rightStickTarget, 0));
 
 
@@ -131,12 +131,12 @@ public class FridgeOpener : MonoBehaviour
 				}
 
 			}
-			myController.StopCoroutine (three);
-			myController.StopCoroutine (four);
+			myController.StopCoroutine (rightHandPLerp);
+			myController.StopCoroutine (rightHandRLerp);
 
-			if (myController.rightHandPLerp == three) {
-				three = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (0f, 2, 0.01f));
-				four = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
+			if (myController.rightHandPLerp == rightHandPLerp) {
+				rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (0f, 2, 0.01f));
+				rightHandRLerp = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
 			}
 		}
 		// Clears this hand's stick target after a second; the other hand may still be reaching.

@@ -16,10 +16,10 @@ public class IngredientSpread : MonoBehaviour
   public ChefController myController;
 
   //--------------------------------------------//
-  Coroutine one;
-  Coroutine two;
-  Coroutine three;
-  Coroutine four;
+  Coroutine leftHandPLerp;
+  Coroutine leftHandRLerp;
+  Coroutine rightHandPLerp;
+  Coroutine rightHandRLerp;
   private bool spreading;
   // Use this for initialization
   void Start () {
@@ -37,24 +37,24 @@ public class IngredientSpread : MonoBehaviour
       ingToSprd = myController.leftCurPicked.GetComponent<IngredientToSpread>();
       myController.leftStickTarget = LeftIkPos;
       // The lerp runs on the chef, so it is stopped through the chef in EndSpreading.
-      if(one != null)
-        myController.StopCoroutine(one);
-      one = myController.StartCoroutine(myController.leftLerpValue(1f, 3, 0.01f));
+      if(leftHandPLerp != null)
+        myController.StopCoroutine(leftHandPLerp);
+      leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(1f, 3, 0.01f));
       // Set before the wait, so releasing during the lerp still resets the hands.
       spreading = true;
       // Dropping and the hand animation start only after the lerp coroutine ends.
-      yield return one;
+      yield return leftHandPLerp;
       ingToSprd.Spread(true);
       LeftIkPos.GetComponent<Animator>().enabled = true;
     }
     else if(myController.curPicked != null && myController.curPicked.GetComponent<IngredientToSpread>()){
       ingToSprd = myController.curPicked.GetComponent<IngredientToSpread>();
       myController.rightStickTarget = RightIkPos;
-      if(three != null)
-        myController.StopCoroutine(three);
-      three = myController.StartCoroutine(myController.LerpValue(1f, 3, 0.01f));
+      if(rightHandPLerp != null)
+        myController.StopCoroutine(rightHandPLerp);
+      rightHandPLerp = myController.StartCoroutine(myController.LerpValue(1f, 3, 0.01f));
        spreading = true;
-       yield return three;
+       yield return rightHandPLerp;
       ingToSprd.Spread(true);
       RightIkPos.GetComponent<Animator>().enabled = true;
     }
@@ -69,10 +69,10 @@ public class IngredientSpread : MonoBehaviour
     if (!spreading)
       return;
     if(ingToSprd != null){
-      if(one != null)
-        myController.StopCoroutine(one);
-      if(three != null)
-          myController.StopCoroutine(three);
+      if(leftHandPLerp != null)
+        myController.StopCoroutine(leftHandPLerp);
+      if(rightHandPLerp != null)
+          myController.StopCoroutine(rightHandPLerp);
       spreading = false;
       ingToSprd.Spread(false);
       // Both hands are reset whichever one was spreading.
@@ -80,8 +80,8 @@ public class IngredientSpread : MonoBehaviour
       LeftIkPos.GetComponent<Animator>().enabled = false;
       // Lerps both sides back to 0 and clears both stick targets; the lerps are kept as the chef's
       // handles too, so the next reach or drop stops them.
-      three = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0f, 3, 0.01f));
-      one = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0f, 3, 0.01f));
+      rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0f, 3, 0.01f));
+      leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0f, 3, 0.01f));
       myController.leftStickTarget = null;
       myController.rightStickTarget = null;
     }

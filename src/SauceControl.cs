@@ -18,7 +18,7 @@ public class SauceControl : MonoBehaviour
     /// <summary>
     /// Coroutine handles; they run on myController, so they must also be stopped there.
     /// </summary>
-    Coroutine one, two, three, four;
+    Coroutine leftHandPLerp, leftHandRLerp, rightHandPLerp, rightHandRLerp;
     // Use this for initialization
     void Start()
     {
@@ -37,17 +37,17 @@ public class SauceControl : MonoBehaviour
         if (!saucing)
             return;
 
-        if (one != null) myController.StopCoroutine(one);
-        if (two != null) myController.StopCoroutine(two);
-        if (three != null) myController.StopCoroutine(three);
-        if (four != null) myController.StopCoroutine(four);
+        if (leftHandPLerp != null) myController.StopCoroutine(leftHandPLerp);
+        if (leftHandRLerp != null) myController.StopCoroutine(leftHandRLerp);
+        if (rightHandPLerp != null) myController.StopCoroutine(rightHandPLerp);
+        if (rightHandRLerp != null) myController.StopCoroutine(rightHandRLerp);
         saucing = false;
         sauce.PourSauce(false);
         // The return lerps are kept as the chef's handles too, so the next reach or drop stops them.
-        three = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 3, 0.01f));
-        four = myController.rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(0, 3, 0.01f));
-        one = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0, 3, 0.01f));
-        two = myController.leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(0, 3, 0.01f));
+        rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 3, 0.01f));
+        rightHandRLerp = myController.rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(0, 3, 0.01f));
+        leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0, 3, 0.01f));
+        leftHandRLerp = myController.leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(0, 3, 0.01f));
         GeneralMethods.ChangeLayer(gameObject, "Camera2", true);
         myController.leftStickTarget = null;
         myController.rightStickTarget = null;
@@ -69,13 +69,13 @@ public class SauceControl : MonoBehaviour
 
             sauce = myController.leftCurPicked.GetComponent<Sauce>();
             myController.leftStickTarget = LeftIkPos;
-            if (one != null) myController.StopCoroutine(one);
-            if (two != null) myController.StopCoroutine(two);
-            one = myController.StartCoroutine(myController.leftLerpValue(1, 3, 0.01f));
-            two = myController.StartCoroutine(myController.LerpLeftRWeight(1, 1.5f, 0.01f));
+            if (leftHandPLerp != null) myController.StopCoroutine(leftHandPLerp);
+            if (leftHandRLerp != null) myController.StopCoroutine(leftHandRLerp);
+            leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(1, 3, 0.01f));
+            leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(1, 1.5f, 0.01f));
             saucing = true;
             // Pouring starts only after the rotation-weight blend has finished.
-            yield return two;
+            yield return leftHandRLerp;
 
             sauce.PourSauce(true);
         }
@@ -89,12 +89,12 @@ public class SauceControl : MonoBehaviour
             sauce = myController.curPicked.GetComponent<Sauce>();
             myController.rightStickTarget = RightIkPos;
 
-            if (three != null) myController.StopCoroutine(three);
-            if (four != null) myController.StopCoroutine(four);
-            three = myController.StartCoroutine(myController.LerpValue(1, 3, 0.01f));
-            four = myController.StartCoroutine(myController.LerpRightRWeight(1, 1.5f, 0.01f));
+            if (rightHandPLerp != null) myController.StopCoroutine(rightHandPLerp);
+            if (rightHandRLerp != null) myController.StopCoroutine(rightHandRLerp);
+            rightHandPLerp = myController.StartCoroutine(myController.LerpValue(1, 3, 0.01f));
+            rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(1, 1.5f, 0.01f));
             saucing = true;
-            yield return four;
+            yield return rightHandRLerp;
 
             sauce.PourSauce(true);
         }
