@@ -94,7 +94,7 @@ public class ChefController : MonoBehaviour
                 StopCoroutine(rightHandPLerp);
             }
             // Ease the IK weight toward 1 at speed 1.5; it stops within 0.01 of the target.
-            rightHandPLerp = StartCoroutine(LerpValue(1f, 1.5f, 0.01f)); 
+            rightHandPLerp = StartCoroutine(LerpRightPWeight(1f, 1.5f, 0.01f)); 
 
             // Starts the managed Leaning processs which is sepearte from this functiona dn keeps running while user is looking at something
             StartCoroutine(LeanForward (false, rightTarget, 0));
@@ -107,7 +107,7 @@ public class ChefController : MonoBehaviour
             if (rightHandPLerp != null) {
                 StopCoroutine(rightHandPLerp);
             }
-            rightHandPLerp = StartCoroutine(LerpValue(0f, 1.5f, 0.01f)); 
+            rightHandPLerp = StartCoroutine(LerpRightPWeight(0f, 1.5f, 0.01f)); 
 
         // If current pickable is not pickable but is not null
         } else if (rightHandOccupied) {
@@ -120,7 +120,7 @@ public class ChefController : MonoBehaviour
             }
             // Yielding on the lerp keeps the hand extended to the drop point before the grab pose
             // is released.
-            yield return rightHandPLerp = StartCoroutine(LerpValue(1f, 2f, 0.05f)); 
+            yield return rightHandPLerp = StartCoroutine(LerpRightPWeight(1f, 2f, 0.05f)); 
 
             animator.SetBool("Grab", false);
 
@@ -131,7 +131,7 @@ public class ChefController : MonoBehaviour
 
             // The occupied flag is cleared only after the hand has faded back, so a new pick
             // cannot start mid-drop.
-            yield return rightHandPLerp = StartCoroutine(LerpValue(0f, 2f, 0.01f)); 
+            yield return rightHandPLerp = StartCoroutine(LerpRightPWeight(0f, 2f, 0.01f)); 
 
             rightHandOccupied = false;
         }
@@ -160,7 +160,7 @@ public class ChefController : MonoBehaviour
             if (leftHandPLerp != null) {
                 StopCoroutine(leftHandPLerp);
             }
-            leftHandPLerp = StartCoroutine(leftLerpValue(1f, 1.5f, 0.01f)); 
+            leftHandPLerp = StartCoroutine(LerpLeftPWeight(1f, 1.5f, 0.01f)); 
 
             // Starts the managed Leaning processs which is sepearte from this functiona dn keeps running while user is looking at something
             StartCoroutine(LeanForward (true, leftTarget, 0));
@@ -171,7 +171,7 @@ public class ChefController : MonoBehaviour
             if (leftHandPLerp != null) {
                 StopCoroutine(leftHandPLerp);
             }
-            leftHandPLerp = StartCoroutine(leftLerpValue(0f, 1.5f, 0.01f));
+            leftHandPLerp = StartCoroutine(LerpLeftPWeight(0f, 1.5f, 0.01f));
 
         // If current pickable is not pickable but is not null
         } else if (leftHandOccupied) {
@@ -182,7 +182,7 @@ public class ChefController : MonoBehaviour
             if (leftHandPLerp != null) {
                 StopCoroutine(leftHandPLerp);
             }
-            yield return leftHandPLerp = StartCoroutine(leftLerpValue(1f, 2f, 0.05f)); 
+            yield return leftHandPLerp = StartCoroutine(LerpLeftPWeight(1f, 2f, 0.05f)); 
 
             animator.SetBool("L_Grab", false);
 
@@ -191,7 +191,7 @@ public class ChefController : MonoBehaviour
             }
             leftCurPicked = null;
 
-            yield return leftHandPLerp = StartCoroutine(leftLerpValue(0f, 2f, 0.01f)); 
+            yield return leftHandPLerp = StartCoroutine(LerpLeftPWeight(0f, 2f, 0.01f)); 
 
             leftHandOccupied = false;
         }
@@ -222,7 +222,7 @@ public class ChefController : MonoBehaviour
         if (rightHandPLerp != null) {
             StopCoroutine(rightHandPLerp);
         }
-        rightHandPLerp = StartCoroutine(LerpValue(1f, 1f, 0.01f)); 
+        rightHandPLerp = StartCoroutine(LerpRightPWeight(1f, 1f, 0.01f)); 
 
         // Starts Leaning Forward In background
         StartCoroutine(LeanForward (false, rightTarget, 0));
@@ -245,7 +245,7 @@ public class ChefController : MonoBehaviour
         if (rightHandPLerp != null) {
             StopCoroutine(rightHandPLerp);
         }
-        rightHandPLerp = StartCoroutine(LerpValue(0f, 1f, 0.01f)); 
+        rightHandPLerp = StartCoroutine(LerpRightPWeight(0f, 1f, 0.01f)); 
     }
 
     /// <summary>
@@ -261,7 +261,7 @@ public class ChefController : MonoBehaviour
         if (leftHandPLerp != null) {
             StopCoroutine(leftHandPLerp);
         }
-        leftHandPLerp = StartCoroutine(leftLerpValue(1f, 1f, 0.01f)); 
+        leftHandPLerp = StartCoroutine(LerpLeftPWeight(1f, 1f, 0.01f)); 
 
         if (leftHandRLerp != null) {
             StopCoroutine(leftHandRLerp);
@@ -286,7 +286,7 @@ public class ChefController : MonoBehaviour
         if (leftHandPLerp != null) {
             StopCoroutine(leftHandPLerp);
         }
-        leftHandPLerp = StartCoroutine(leftLerpValue(0f, 1f, 0.01f)); 
+        leftHandPLerp = StartCoroutine(LerpLeftPWeight(0f, 1f, 0.01f)); 
 
         if (leftHandRLerp != null) {
             StopCoroutine(leftHandRLerp);
@@ -306,7 +306,7 @@ public class ChefController : MonoBehaviour
         if (rightHandPLerp != null) {
             StopCoroutine(rightHandPLerp);
         }
-        rightHandPLerp = StartCoroutine(LerpValue(1f, 1f, 0.01f)); 
+        rightHandPLerp = StartCoroutine(LerpRightPWeight(1f, 1f, 0.01f)); 
 
         if (rightHandRLerp != null) {
             StopCoroutine(rightHandRLerp);
@@ -329,7 +329,7 @@ public class ChefController : MonoBehaviour
         if (rightHandPLerp != null) {
             StopCoroutine(rightHandPLerp);
         }
-        rightHandPLerp = StartCoroutine(LerpValue(0f, 1f, 0.01f)); 
+        rightHandPLerp = StartCoroutine(LerpRightPWeight(0f, 1f, 0.01f)); 
 
         if (rightHandRLerp != null) {
             StopCoroutine(rightHandRLerp);
@@ -377,7 +377,7 @@ public class ChefController : MonoBehaviour
     /// Each lerp moves a fraction speed*deltaTime of the remaining gap per frame, e.g. at speed 1.5
     /// and 60 fps about 2.5% of the gap.
     /// </summary>
-    public IEnumerator LerpValue (float target, float speed, float sharpThreshold) {
+    public IEnumerator LerpRightPWeight (float target, float speed, float sharpThreshold) {
 
         float prev = rightHandPWeight;
         while (Mathf.Abs(rightHandPWeight - target) > sharpThreshold) {
@@ -409,7 +409,7 @@ public class ChefController : MonoBehaviour
         }
     }
 
-    public IEnumerator leftLerpValue (float target, float speed, float sharpThreshold) {
+    public IEnumerator LerpLeftPWeight (float target, float speed, float sharpThreshold) {
 
         float prev = leftHandPWeight;
         while (Mathf.Abs(leftHandPWeight - target) > sharpThreshold) {

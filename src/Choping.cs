@@ -98,8 +98,8 @@ public class Choping : MonoBehaviour
 
         // Lerps run on the ChefController so that Choping's StopAllCoroutines below does not
         // cancel them.
-        rightHandPLerp = myController.StartCoroutine(myController.LerpValue(1, 1f, 0.01f));
-        leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(1, 1f, 0.01f));
+        rightHandPLerp = myController.StartCoroutine(myController.LerpRightPWeight(1, 1f, 0.01f));
+        leftHandPLerp = myController.StartCoroutine(myController.LerpLeftPWeight(1, 1f, 0.01f));
         rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(1, 1f, 0.01f));
         leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(1, 1f, 0.01f));
 
@@ -146,8 +146,8 @@ public class Choping : MonoBehaviour
         myController.StopCoroutine(leftHandRLerp);
 
         // Kept as the chef's handles, so the next reach or drop stops these return lerps.
-        myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 2, 0.01f));
-        myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0, 2, 0.01f));
+        myController.rightHandPLerp = myController.StartCoroutine(myController.LerpRightPWeight(0, 2, 0.01f));
+        myController.leftHandPLerp = myController.StartCoroutine(myController.LerpLeftPWeight(0, 2, 0.01f));
         myController.rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(0, 2, 0.01f));
         myController.leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(0, 2, 0.01f));
 

@@ -61,7 +61,7 @@ public class FridgeOpener : MonoBehaviour
 			}
 
 			// Kept as the chef's handles too, so a pick with this hand stops the reach.
-			leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (1f, 1, 0.01f));
+			leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine (myController.LerpLeftPWeight (1f, 1, 0.01f));
 			leftHandRLerp = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (1, 1, 0.01f));
 			myController.StartCoroutine (myController.LeanForward (true, myController.leftStickTarget, 0));
 
@@ -92,7 +92,7 @@ public class FridgeOpener : MonoBehaviour
 			// Eases the IK weights back to 0 over 2, undoing the reach, as the chef's handles so the
 			// next reach stops them; a pick that has taken the hand meanwhile keeps it.
 			if (myController.leftHandPLerp == leftHandPLerp) {
-				leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine (myController.leftLerpValue (0f, 2, 0.01f));
+				leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine (myController.LerpLeftPWeight (0f, 2, 0.01f));
 				leftHandRLerp = myController.leftHandRLerp = myController.StartCoroutine (myController.LerpLeftRWeight (0f, 2, 0.01f));
 			}
 
@@ -109,7 +109,7 @@ public class FridgeOpener : MonoBehaviour
 				myController.StopCoroutine (rightHandRLerp);
 			}
 
-			rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (1f, 1, 0.01f));
+			rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpRightPWeight (1f, 1, 0.01f));
 			rightHandRLerp = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (1, 1, 0.01f));
 			myController.StartCoroutine (myController.LeanForward (false, myController.rightStickTarget, 0));
 
@@ -135,7 +135,7 @@ public class FridgeOpener : MonoBehaviour
 			myController.StopCoroutine (rightHandRLerp);
 
 			if (myController.rightHandPLerp == rightHandPLerp) {
-				rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpValue (0f, 2, 0.01f));
+				rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine (myController.LerpRightPWeight (0f, 2, 0.01f));
 				rightHandRLerp = myController.rightHandRLerp = myController.StartCoroutine (myController.LerpRightRWeight (0f, 2, 0.01f));
 			}
 		}

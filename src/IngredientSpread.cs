@@ -39,7 +39,7 @@ public class IngredientSpread : MonoBehaviour
       // The lerp runs on the chef, so it is stopped through the chef in EndSpreading.
       if(leftHandPLerp != null)
         myController.StopCoroutine(leftHandPLerp);
-      leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(1f, 3, 0.01f));
+      leftHandPLerp = myController.StartCoroutine(myController.LerpLeftPWeight(1f, 3, 0.01f));
       // Set before the wait, so releasing during the lerp still resets the hands.
       spreading = true;
       // Dropping and the hand animation start only after the lerp coroutine ends.
@@ -52,7 +52,7 @@ public class IngredientSpread : MonoBehaviour
       myController.rightStickTarget = RightIkPos;
       if(rightHandPLerp != null)
         myController.StopCoroutine(rightHandPLerp);
-      rightHandPLerp = myController.StartCoroutine(myController.LerpValue(1f, 3, 0.01f));
+      rightHandPLerp = myController.StartCoroutine(myController.LerpRightPWeight(1f, 3, 0.01f));
        spreading = true;
        yield return rightHandPLerp;
       ingToSprd.Spread(true);
@@ -80,8 +80,8 @@ public class IngredientSpread : MonoBehaviour
       LeftIkPos.GetComponent<Animator>().enabled = false;
       // Lerps both sides back to 0 and clears both stick targets; the lerps are kept as the chef's
       // handles too, so the next reach or drop stops them.
-      rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0f, 3, 0.01f));
-      leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0f, 3, 0.01f));
+      rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpRightPWeight(0f, 3, 0.01f));
+      leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine(myController.LerpLeftPWeight(0f, 3, 0.01f));
       myController.leftStickTarget = null;
       myController.rightStickTarget = null;
     }

@@ -44,9 +44,9 @@ public class SauceControl : MonoBehaviour
         saucing = false;
         sauce.PourSauce(false);
         // The return lerps are kept as the chef's handles too, so the next reach or drop stops them.
-        rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpValue(0, 3, 0.01f));
+        rightHandPLerp = myController.rightHandPLerp = myController.StartCoroutine(myController.LerpRightPWeight(0, 3, 0.01f));
         rightHandRLerp = myController.rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(0, 3, 0.01f));
-        leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(0, 3, 0.01f));
+        leftHandPLerp = myController.leftHandPLerp = myController.StartCoroutine(myController.LerpLeftPWeight(0, 3, 0.01f));
         leftHandRLerp = myController.leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(0, 3, 0.01f));
         GeneralMethods.ChangeLayer(gameObject, "Camera2", true);
         myController.leftStickTarget = null;
@@ -71,7 +71,7 @@ public class SauceControl : MonoBehaviour
             myController.leftStickTarget = LeftIkPos;
             if (leftHandPLerp != null) myController.StopCoroutine(leftHandPLerp);
             if (leftHandRLerp != null) myController.StopCoroutine(leftHandRLerp);
-            leftHandPLerp = myController.StartCoroutine(myController.leftLerpValue(1, 3, 0.01f));
+            leftHandPLerp = myController.StartCoroutine(myController.LerpLeftPWeight(1, 3, 0.01f));
             leftHandRLerp = myController.StartCoroutine(myController.LerpLeftRWeight(1, 1.5f, 0.01f));
             saucing = true;
             // Pouring starts only after the rotation-weight blend has finished.
@@ -91,7 +91,7 @@ public class SauceControl : MonoBehaviour
 
             if (rightHandPLerp != null) myController.StopCoroutine(rightHandPLerp);
             if (rightHandRLerp != null) myController.StopCoroutine(rightHandRLerp);
-            rightHandPLerp = myController.StartCoroutine(myController.LerpValue(1, 3, 0.01f));
+            rightHandPLerp = myController.StartCoroutine(myController.LerpRightPWeight(1, 3, 0.01f));
             rightHandRLerp = myController.StartCoroutine(myController.LerpRightRWeight(1, 1.5f, 0.01f));
             saucing = true;
             yield return rightHandRLerp;
