@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class ObjectiveTextPrint : MonoBehaviour
 {
-    Text text1;
+    Text objectiveText;
     /// <summary>
     /// Indexed by level minus one, so level 1 reads entry 0 and levels past the array length go out
     /// of range.
@@ -38,13 +38,13 @@ public class ObjectiveTextPrint : MonoBehaviour
 
     private void OnEnable()
     {
-        text1 = GetComponent<Text>();
+        objectiveText = GetComponent<Text>();
 
         // The marker text "O" means the objective has not been typed yet; any other text is left
         // as it is.
-        if (text1.text.Equals("O"))
+        if (objectiveText.text.Equals("O"))
         {
-            text1.text = string.Empty;
+            objectiveText.text = string.Empty;
             GetString(Global.Level);
         }
     }
@@ -54,19 +54,19 @@ public class ObjectiveTextPrint : MonoBehaviour
     /// </summary>
     public void GetString(int strIndex)
     {
-        StartCoroutine(PrintText(ObjectiveDialogues[strIndex-1],text1));
+        StartCoroutine(PrintText(ObjectiveDialogues[strIndex-1],objectiveText));
     } 
 
     /// <summary>
     /// Adds one character per yield; a zero-second wait still defers to the next frame, so the
     /// typing speed follows the frame rate.
     /// </summary>
-    IEnumerator PrintText(string str,Text text1)
+    IEnumerator PrintText(string str,Text objectiveText)
     {
         for (int i = 0; i < str.Length; i++)
         {
             yield return new WaitForSeconds(0f);
-            text1.text += str[i];
+            objectiveText.text += str[i];
         }
 
     }
@@ -77,7 +77,7 @@ public class ObjectiveTextPrint : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        text1.text = string.Empty;
-        text1.text = ObjectiveDialogues[Global.Level - 1];
+        objectiveText.text = string.Empty;
+        objectiveText.text = ObjectiveDialogues[Global.Level - 1];
     }
 }

@@ -6,7 +6,7 @@ public class ShaderAlhaAnimation : MonoBehaviour
     public float min, max;
     private Material material;
     private Color color;
-    private float Max;
+    private float range;
 
     // Use this for initialization
     void Start()
@@ -15,13 +15,13 @@ public class ShaderAlhaAnimation : MonoBehaviour
         color = material.GetColor("_Color");
         // Alpha ping-pongs between min and max; for example, min 0.2 and max 0.7 oscillate over a
         // range of 0.5.
-        Max = max - min;
+        range = max - min;
     }
 
     void FixedUpdate()
     {
         // Runs in FixedUpdate, so it updates at the physics rate.
-        color.a = min + Mathf.PingPong(0.8f * Time.time, Max);
+        color.a = min + Mathf.PingPong(0.8f * Time.time, range);
         material.SetColor("_Color", color);
     }
 }
