@@ -40,16 +40,14 @@ public class Oven : MonoBehaviour
         if (collider.GetComponent<BakeObject>() &&
             collider.GetComponent<BakeObject>().ovenInd == ind && !BakingObject.Contains(collider.GetComponent<BakeObject>()))
         {
-            var x = collider.GetComponent<BakeObject>();
-            BakingObject.Add(x);
+            BakingObject.Add(collider.GetComponent<BakeObject>());
         }
     }
     void OnTriggerExit(Collider collider)
     {
         if (collider.GetComponent<BakeObject>())
         {
-            var x = collider.GetComponent<BakeObject>();
-            BakingObject.Remove(x);
+            BakingObject.Remove(collider.GetComponent<BakeObject>());
         }
         // Its stored parent goes with it, so the others keep theirs by index.
         int index = ObjectsToMoveWithGrill.IndexOf(collider.transform);
