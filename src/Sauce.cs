@@ -73,9 +73,8 @@ public class Sauce : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the depth excess into x and y at a rate set by viscosity until it is under 0.01. The
-    /// sum x+y+z shrinks by variation*viscosity*dt/... no, x and y each grow and z shrinks by the
-    /// same step.
+    /// Moves the depth excess into x and y at a rate set by viscosity until it is under 0.01: x and
+    /// y each grow and z shrinks by the same step.
     /// </summary>
     IEnumerator LevelTheSurface()
     {

@@ -1,11 +1,11 @@
 using UnityEngine;
 using UnityStandardAssets.Characters.FirstPerson;
 
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
 public class TriggerRigidBody : MonoBehaviour
 {
-    /// <summary>
-    /// Holds no behaviour.
-    /// </summary>
     Rigidbody r;
 
     // Use this for initialization
