@@ -128,7 +128,7 @@ public class FruitInfo : MonoBehaviour
 
   public void ResetScaleOnPick()
   {
-    ChoppedPieces.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+    ChoppedPieces.transform.localScale = Vector3.one;
   }
 
   public void InvSpawnChoppedObjectInPlayerHand()
